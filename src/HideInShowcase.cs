@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Carries no behaviour; it serves as a marker component.
+/// </summary>
+public class HideInShowcase : MonoBehaviour
+{
+}
