@@ -170,6 +170,26 @@ public class ButtonManager : MonoBehaviour
 
     }
 
+    // Shown once every level is reached: flips between story and remix mode and reloads the title.
+    public void SwitchModeButton()
+    {
+        Physics2D.IgnoreLayerCollision(9, 0, false);
+        Physics2D.IgnoreLayerCollision(9, 10, false);
+        Physics2D.IgnoreLayerCollision(9, 13, false);
+
+        PlayerPrefs.SetInt("RemixActive", PlayerPrefs.GetInt("RemixActive", 0) == 0 ? 1 : 0);
+
+        if (fader != null)
+        {
+            fader.FadeOut();
+
+            MenuManager.instance.WaitLoadMode(2f);
+        }
+        else
+        {
+            MenuManager.instance.WaitLoadMode(0f);
+        }
+    }
 
     private IEnumerator WaitToLoadMenu()
     {

@@ -108,8 +108,8 @@ public class LevelManager : MonoBehaviour
     // Wait given time before loading a random level
     public void WaitLoadRandomLevel(float time)
     {
-        // The int overload excludes the upper bound, so with 8 this yields 0 to 7.
-        int randomLevel = Random.Range(0, maxLevels);
+        // Drawn as LoadRandomLevel does: the int overload excludes the upper bound, so 1 to 7.
+        int randomLevel = Random.Range(1, maxLevels);
         Debug.Log("[LevelManager] Waiting to load random level...");
         StartCoroutine(WaitAndLoad(time, randomLevel));
     }
