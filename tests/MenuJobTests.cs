@@ -1,9 +1,9 @@
 using System;
 using System.IO;
+using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using TMPro;
 using Xunit;
 
 public class MenuJobTests : GameTest
@@ -16,6 +16,48 @@ public class MenuJobTests : GameTest
     static string Text(string name)
     {
         return Find(name).GetComponent<TextMeshProUGUI>().text;
+    }
+
+    static int Scene()
+    {
+        return SceneManager.GetActiveScene().buildIndex;
+    }
+
+    static float X(string name)
+    {
+        return Find(name).transform.position.x;
+    }
+
+    static float Y(string name)
+    {
+        return Find(name).transform.position.y;
+    }
+
+    static void Launch()
+    {
+        EngineHost.Reset();
+        Start(0, "key Space\nwait 4.1");
+    }
+
+    static string Px(float cameraX, float x, float y)
+    {
+        return " " + Mathf.RoundToInt(960f + (x - cameraX) * 108f) + " " + Mathf.RoundToInt(540f + y * 108f);
+    }
+
+    // Walks the hand left into settings room 1 or 2, grabs the slider, drags it and lets go.
+    static void Drag(string slider, int room, float toX, float toY)
+    {
+        string walk = "mouse 0 540\nwait 0.3\ntouch PlayerHand MenuCollider13\nwait 0.05\nuntouch PlayerHand MenuCollider13";
+        if (room == 2)
+        {
+            walk += "\nwait 0.4\ntouch PlayerHand MenuCollider21\nwait 0.05\nuntouch PlayerHand MenuCollider21";
+        }
+        Run(walk);
+        float camX = room == 1 ? -18f : -36f;
+        Vector3 at = Find(slider).transform.position;
+        bool hold = GameSettings.instance.GetHoldToHold();
+        Run("mouse" + Px(camX, at.x, at.y) + "\nwait 1.5\ntouch PlayerHand " + slider + "\nwait 0.05\n" + (hold ? "down" : "click"));
+        Run("mouse" + Px(camX, toX, toY) + "\nwait 1\n" + (hold ? "up" : "click") + "\nwait 0.5");
     }
 
     [Fact]
@@ -67,43 +109,12 @@ public class MenuJobTests : GameTest
         Run("mouse 1919 540\nwait 0.3\ntouch PlayerHand MenuCollider13\nwait 0.05\nuntouch PlayerHand MenuCollider13");
         Assert.True(Cam("Camera3").enabled);
         Assert.False(Cam("Camera1").enabled);
-    }
-
-    static void Launch()
-    {
-        EngineHost.Reset();
-        Start(0, "key Space\nwait 4.1");
-    }
-
-    static string Px(float cameraX, float x, float y)
-    {
-        return " " + Mathf.RoundToInt(960f + (x - cameraX) * 108f) + " " + Mathf.RoundToInt(540f + y * 108f);
-    }
-
-    // Walks the hand left into settings room 1 or 2, grabs the slider, drags it and lets go.
-    static void Drag(string slider, int room, float toX, float toY)
-    {
-        string walk = "mouse 0 540\nwait 0.3\ntouch PlayerHand MenuCollider13\nwait 0.05\nuntouch PlayerHand MenuCollider13";
-        if (room == 2)
-        {
-            walk += "\nwait 0.4\ntouch PlayerHand MenuCollider21\nwait 0.05\nuntouch PlayerHand MenuCollider21";
-        }
-        Run(walk);
-        float camX = room == 1 ? -18f : -36f;
-        Vector3 at = Find(slider).transform.position;
-        bool hold = GameSettings.instance.GetHoldToHold();
-        Run("mouse" + Px(camX, at.x, at.y) + "\nwait 1.5\ntouch PlayerHand " + slider + "\nwait 0.05\n" + (hold ? "down" : "click"));
-        Run("mouse" + Px(camX, toX, toY) + "\nwait 1\n" + (hold ? "up" : "click") + "\nwait 0.5");
-    }
-
-    static float X(string name)
-    {
-        return Find(name).transform.position.x;
-    }
-
-    static float Y(string name)
-    {
-        return Find(name).transform.position.y;
+        Run("wait 0.3\ntouch PlayerHand MenuCollider34\nwait 0.05\nuntouch PlayerHand MenuCollider34");
+        Assert.True(Cam("Camera4").enabled);
+        Assert.False(Cam("Camera3").enabled);
+        Assert.True(Find("PlayHand").transform.position.y < -8f);
+        Run("wait 1.5");
+        Assert.Equal(new Vector3(18f, -3.5f, 0f), Find("PlayHand").transform.position);
     }
 
     [Fact]
@@ -274,6 +285,8 @@ public class MenuJobTests : GameTest
         Run("stick 0 -1\nstick 0 0\naction Interact\nwait 0.1");
         Assert.True(Shown("AnyKeyPrompt"));
         Assert.Equal("Press any button", Text("AnyKeyPrompt"));
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(AudioManager.instance.lowPassFilter.enabled);
         Run("click");
         Assert.Equal("Press any key", Text("AnyKeyPrompt"));
         Assert.Equal(0, PlayerPrefs.GetInt("Input"));
@@ -287,11 +300,6 @@ public class MenuJobTests : GameTest
         Run("action Interact\nwait 2.2");
         Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
         Assert.Equal(1, PlayerPrefs.GetInt("MenuReturnFromGame"));
-    }
-
-    static int Scene()
-    {
-        return SceneManager.GetActiveScene().buildIndex;
     }
 
     [Fact]
