@@ -245,6 +245,17 @@ public static class Scenes
         return cam;
     }
 
+    /// <summary>
+    /// The shake moves a rig that holds the camera, so whatever places the camera itself (the
+    /// boss cameras, the title's reset after the shake) is not undone by the shake.
+    /// </summary>
+    static UpDownUIMovement Rig(Camera cam)
+    {
+        GameObject rig = Node(cam.name + " Rig");
+        cam.transform.SetParent(rig.transform);
+        return rig.AddComponent<UpDownUIMovement>();
+    }
+
     static Fader MakeFader(bool dontFadeIn)
     {
         GameObject go = Node("Fader");
@@ -375,7 +386,7 @@ public static class Scenes
         mm.camera5 = Cam("Camera5", 36f, 0f, false);
         mm.camera3.gameObject.AddComponent<CameraAspectAdjuster>();
         mm.camera3.gameObject.AddComponent<ScreenScaler>();
-        mm.titleCameraShaker = mm.camera3.gameObject.AddComponent<UpDownUIMovement>();
+        mm.titleCameraShaker = Rig(mm.camera3);
         mm.titleCameraShaker.xAxis = true;
         mm.titleCameraShaker.yAxis = true;
         mm.titleCameraShaker.amplitude = 0.2f;
@@ -600,7 +611,7 @@ public static class Scenes
         Camera cam = Cam("Main Camera", 0f, 0f);
         cam.tag = "MainCamera";
         gm.mainCamera = cam.gameObject;
-        gm.cameraShake = cam.gameObject.AddComponent<UpDownUIMovement>();
+        gm.cameraShake = Rig(cam);
         gm.cameraShake.Enabled = true;
         gm.cameraShake.xAxis = true;
         gm.cameraShake.yAxis = true;

@@ -81,11 +81,8 @@ public class MenuJobTests : GameTest
         Run("touch PlayerHand TitleLetters\nwait 0.5");
         Assert.Equal("Menu Evil", AudioManager.instance.music.clip.name);
         Assert.NotEqual(new Vector3(0f, 0f, -10f), cam.position);
-        // StopShake puts the camera back, but UpDownUIMovement restores its last offset (see report).
         Run("wait 0.6");
-        Vector3 stopped = cam.position;
-        Run("wait 0.5");
-        Assert.Equal(stopped, cam.position);
+        Assert.Equal(new Vector3(0f, 0f, -10f), cam.position);
 
         EngineHost.Reset();
         PlayerPrefs.SetInt("EnableVFX", 0);
