@@ -898,7 +898,7 @@ public static class Scenes
         acid.maxHeight = 0f;
         acid.pushForce = 50f;
         acid.damageDelay = 1f;
-        acid.difficulty = 20f;
+        acid.difficulty = 0.5f;
 
         gm.windGusts = Trigger("WindGusts", level, 0f, -12f, false);
         WindGust wind = gm.windGusts.AddComponent<WindGust>();
