@@ -596,11 +596,14 @@ public static class Scenes
         Fader fader = MakeFader(false);
         bm.fader = fader;
 
-        // Camera and its effects.
+        // Camera and its effects. The shake bobs a rig that holds the camera, so the boss cameras
+        // can still move the camera itself while it shakes.
         Camera cam = Cam("Main Camera", 0f, 0f);
         cam.tag = "MainCamera";
         gm.mainCamera = cam.gameObject;
-        gm.cameraShake = cam.gameObject.AddComponent<UpDownUIMovement>();
+        GameObject rig = Node("CameraRig");
+        cam.transform.SetParent(rig.transform);
+        gm.cameraShake = rig.AddComponent<UpDownUIMovement>();
         gm.cameraShake.Enabled = true;
         gm.cameraShake.xAxis = true;
         gm.cameraShake.yAxis = true;
