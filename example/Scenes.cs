@@ -401,7 +401,10 @@ public static class Scenes
         GameObject ui = Node("MenuUI");
         TMP_FontAsset[] fonts = { Font("Primary Font"), Font("Secondary Font"), Font("zhCN Font") };
         mm.anyKeyPrompt = Text("AnyKeyPrompt", ui, "Press any key", 0f, -3f).gameObject;
-        mm.anyKeyPrompt.AddComponent<UpDownUIMovement>().Enabled = true;
+        UpDownUIMovement bob = mm.anyKeyPrompt.AddComponent<UpDownUIMovement>();
+        bob.Enabled = true;
+        bob.yAxis = true;
+        bob.amplitude = 0.01f;
         mm.versionLabel = Text("VersionLabel", ui, "", 7f, -4.5f);
         foreach (TextMeshProUGUI label in new[] { mm.anyKeyPrompt.GetComponent<TextMeshProUGUI>(), mm.versionLabel })
         {
