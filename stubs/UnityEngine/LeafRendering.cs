@@ -29,6 +29,11 @@ namespace UnityEngine
         {
             positions[index] = position;
         }
+
+        public Vector3 GetPosition(int index)
+        {
+            return positions[index];
+        }
     }
 }
 
