@@ -412,7 +412,10 @@ public static class Scenes
         GameObject ui = Node("MenuUI");
         TMP_FontAsset[] fonts = { Font("Primary Font"), Font("Secondary Font"), Font("zhCN Font") };
         mm.anyKeyPrompt = Text("AnyKeyPrompt", ui, "Press any key", 0f, -3f).gameObject;
-        mm.anyKeyPrompt.AddComponent<UpDownUIMovement>().Enabled = true;
+        UpDownUIMovement bob = mm.anyKeyPrompt.AddComponent<UpDownUIMovement>();
+        bob.Enabled = true;
+        bob.yAxis = true;
+        bob.amplitude = 0.01f;
         mm.versionLabel = Text("VersionLabel", ui, "", 7f, -4.5f);
         foreach (TextMeshProUGUI label in new[] { mm.anyKeyPrompt.GetComponent<TextMeshProUGUI>(), mm.versionLabel })
         {
@@ -607,7 +610,8 @@ public static class Scenes
         Fader fader = MakeFader(false);
         bm.fader = fader;
 
-        // Camera and its effects.
+        // Camera and its effects. The shake bobs a rig that holds the camera, so the boss cameras
+        // can still move the camera itself while it shakes.
         Camera cam = Cam("Main Camera", 0f, 0f);
         cam.tag = "MainCamera";
         gm.mainCamera = cam.gameObject;
@@ -909,7 +913,7 @@ public static class Scenes
         acid.maxHeight = 0f;
         acid.pushForce = 50f;
         acid.damageDelay = 1f;
-        acid.difficulty = 20f;
+        acid.difficulty = 0.5f;
 
         gm.windGusts = Trigger("WindGusts", level, 0f, -12f, false);
         WindGust wind = gm.windGusts.AddComponent<WindGust>();
