@@ -222,7 +222,8 @@ public static class Scenes
     /// </summary>
     static Item ItemObject(string name, GameObject parent, float x, float y, int index)
     {
-        GameObject go = Node(name, parent, x, y);
+        // Named without spaces so that commands can name it (e.g. GoldenBanana(Clone)).
+        GameObject go = Node(name.Replace(" ", ""), parent, x, y);
         go.tag = "Grabbable";
         go.layer = 10;
         Sr(go, name);
