@@ -29,6 +29,33 @@ static class Play
         return done();
     }
 
+    /// <summary>
+    /// Hands each request its item (the pot on level 2) until the level ends.
+    /// </summary>
+    public static void DeliverAll()
+    {
+        NeedLogic nl = GameManager.instance.needLogic;
+        for (int n = 0; n < 200 && !GameManager.instance.gameEnded; n++)
+        {
+            int[] needs = { nl.itemNeedIndex1, nl.itemNeedIndex2, nl.itemNeedIndex3, nl.potNeedIndex };
+            NeedLogic.HandStates[] states = { nl.Hand1State, nl.Hand2State, nl.Hand3State, NeedLogic.HandStates.Waiting };
+            for (int k = 0; k < 4; k++)
+            {
+                string item = Items().FirstOrDefault(g => g.GetComponent<Item>().itemIndex == needs[k])?.name;
+                if (needs[k] != -1 && states[k] != NeedLogic.HandStates.Retracted && item != null)
+                {
+                    string to = k < 3 ? "RequestHand" + (k + 1) : "Pot";
+                    Assert.Equal("", Program.Run($"touch {item} {to}") + Program.Run("wait 0.05"));
+                    if (Scenes.Find(item) != null)
+                    {
+                        Program.Run($"untouch {item} {to}");
+                    }
+                }
+            }
+            Assert.Equal("", Program.Run("wait 0.3"));
+        }
+    }
+
     public static bool Achieved(int index)
     {
         return new Steamworks.Data.Achievement("ACH_" + index.ToString("00")).State;
@@ -81,17 +108,13 @@ public class LevelJobTests : GameTest
         PlayerPrefs.SetInt("MaxLevel", 2);
         Start(1);
         Assert.True(Play.Until(() => Needs.potNeedIndex != -1, 7f));
+        Assert.Equal(Play.Sprite(Play.Named(Needs.potNeedIndex)), Play.Sprite("PotWant"));
         GameObject wrong = Play.Items().First(g => g.GetComponent<Item>().itemIndex != Needs.potNeedIndex);
         Run($"touch {wrong.name} Pot\nwait 0.1\nuntouch {wrong.name} Pot");
         Assert.Equal(-60f, wrong.transform.position.y);
         Assert.True(Play.Achieved(3));
 
-        while (!GameManager.instance.gameEnded)
-        {
-            Assert.True(Play.Until(() => Needs.potNeedIndex != -1, 10f));
-            Assert.Equal(Play.Sprite(Play.Named(Needs.potNeedIndex)), Play.Sprite("PotWant"));
-            Run($"touch {Play.Named(Needs.potNeedIndex)} Pot\nwait 0.3");
-        }
+        Play.DeliverAll();
         Run("wait 0.5");
         Assert.True(Shown("EndGamePopup") && Shown("ThumbsUp") && Shown("NextChoice"));
         Assert.False(Shown("ThumbsDown"));
@@ -188,5 +211,81 @@ public class LevelJobTests : GameTest
         Assert.True(Vector3.Distance(spawn, duck.transform.position) < 0.2f);
         Assert.True(Play.Until(() => god.FallenItems.Count == 0, 8f));
         Assert.True(Vector3.Distance(spawn, extra.transform.position) < 0.2f);
+    }
+
+    [Fact]
+    public void PauseFreezesTheLevelAndRetryStartsItAgain()
+    {
+        Start(1, "wait 12");
+        Timer timer = Needs.timers.First(t => t.ticking);
+        Run("action Pause\nwait 0.1");
+        float elapsed = timer.elapsedTime;
+        Assert.True(Shown("PauseMenu"));
+        Assert.Equal(0f, Time.timeScale);
+        Assert.True(AudioManager.instance.lowPassFilter.enabled);
+        Run("wait 2");
+        Assert.Equal(elapsed, timer.elapsedTime);
+
+        Run("action Pause\nwait 1");
+        Assert.False(Shown("PauseMenu"));
+        Assert.Equal(1f, Time.timeScale);
+        Assert.True(timer.elapsedTime > elapsed + 0.5f);
+
+        PlayerPrefs.SetInt("EndlessLevelCount", 3);
+        GameManager before = GameManager.instance;
+        Run("action Pause\nsend GameManager RetryLevelButton\nwait 0.1");
+        Assert.NotEqual(before, GameManager.instance);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(Shown("PauseMenu"));
+        Assert.Equal(0, PlayerPrefs.GetInt("EndlessLevelCount"));
+        Assert.True(Needs.timers.All(t => !t.ticking));
+    }
+
+    [Fact]
+    public void MainMenuFromPauseSavesStatsAndShowsTheMenu()
+    {
+        PlayerPrefs.SetInt("RemixActive", 1);
+        Start(1, "wait 4\nmouse 960 540\nwait 1");
+        GameObject slapped = Play.Items()[0];
+        Run($"touch PlayerHand {slapped.name}\nclick\nwait 1.5\ntouch {slapped.name} GodHand\nwait 0.1");
+        Assert.True(Play.Until(() => Needs.itemNeedIndex1 != -1, 10f));
+        Run($"touch {Play.Named(Needs.itemNeedIndex1)} RequestHand1\nwait 0.1");
+
+        Run("action Pause\nsend GameManager MainMenuButton");
+        Assert.Equal(1, PlayerPrefs.GetInt("s_Slaps"));
+        Assert.Equal(1, PlayerPrefs.GetInt("s_Drops"));
+        Assert.Equal(1, PlayerPrefs.GetInt("s_Gives"));
+        Assert.Equal(1, PlayerPrefs.GetInt("MenuReturnFromGame"));
+        Assert.Equal(1f, Time.timeScale);
+        Run("wait 2.5");
+        Assert.Equal(0, Scene);
+        Assert.Equal("Menu Remix", AudioManager.instance.music.clip.name);
+        Assert.True(Shown("PlayerHand") && !Shown("AnyKeyPrompt"));
+    }
+
+    [Fact]
+    public void EndlessRunScoresTimeLeftAndOffersNoRetry()
+    {
+        PlayerPrefs.SetInt("MaxLevel", 8);
+        Start(0, "wait 1\nsend ButtonManager EndlessModeButton\nwait 2.5");
+        Assert.Equal(1, Scene);
+        Assert.InRange(PlayerPrefs.GetInt("Level"), 1, 7);
+        Assert.Equal(1, PlayerPrefs.GetInt("EndlessMode"));
+        Assert.True(Shown("ScoreLabel") && Shown("ScoreValue"));
+
+        Play.DeliverAll();
+        Run("wait 1.5");
+        int score = PlayerPrefs.GetInt("EndlessScore");
+        Assert.True(score > 0);
+        Assert.Equal(score.ToString(), Find("ScoreValue").GetComponent<TMPro.TMP_Text>().text);
+        Assert.Equal(score, PlayerPrefs.GetInt("HighScore"));
+        Assert.True(Shown("EndGamePopup") && Shown("ThumbsUp"));
+        Assert.False(Shown("RetryBox"));
+
+        GameManager before = GameManager.instance;
+        Run("send ButtonManager NextLevel\nwait 0.5");
+        Assert.Equal(1, PlayerPrefs.GetInt("EndlessLevelCount"));
+        Assert.NotEqual(before, GameManager.instance);
+        Assert.False(GameManager.instance.gameEnded);
     }
 }
