@@ -25,4 +25,23 @@ public class ButtonManagerTests : GameTest
         Assert.Equal("Menu", AudioManager.instance.music.clip.name);
         Assert.False(Shown("RemixCrown1"));
     }
+
+    [Fact]
+    public void EndlessCountAchievementsNeedANewBest()
+    {
+        PlayerPrefs.SetInt("EndlessMode", 1);
+        PlayerPrefs.SetInt("EndlessLevelCount", 3);
+        PlayerPrefs.SetInt("EndlessCountHighScore", 5);
+        Start(1, "wait 0.1");
+        for (int count = 4; count <= 20; count++)
+        {
+            Run("send ButtonManager NextLevel\nwait 0.05");
+            Assert.Equal(count, PlayerPrefs.GetInt("EndlessLevelCount"));
+            Assert.False(Play.Achieved(11));
+            Assert.Equal(count >= 10, Play.Achieved(12));
+            Assert.Equal(count >= 20, Play.Achieved(13));
+        }
+        Assert.Equal(20, PlayerPrefs.GetInt("EndlessCountHighScore"));
+        Assert.InRange(PlayerPrefs.GetInt("Level"), 1, 7);
+    }
 }

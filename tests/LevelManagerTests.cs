@@ -17,4 +17,34 @@ public class LevelManagerTests : GameTest
         }
         Assert.Equal(1, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
     }
+
+    [Fact]
+    public void SavedLevelsAreCappedAtEight()
+    {
+        PlayerPrefs.SetInt("Level", 12);
+        PlayerPrefs.SetInt("MaxLevel", 11);
+        Start(1, "wait 0.1");
+        Assert.Equal(8, PlayerPrefs.GetInt("Level"));
+        Assert.Equal(8, PlayerPrefs.GetInt("MaxLevel"));
+        Assert.True(Shown("Level8"));
+        LevelManager.instance.LoadLevel(9);
+        Assert.Equal(8, PlayerPrefs.GetInt("Level"));
+    }
+
+    [Fact]
+    public void LevelCompleteAdvancesOnlyFromTheFurthestLevel()
+    {
+        PlayerPrefs.SetInt("Level", 3);
+        PlayerPrefs.SetInt("MaxLevel", 5);
+        Start(1);
+        LevelManager.instance.LevelComplete();
+        Assert.Equal(5, PlayerPrefs.GetInt("MaxLevel"));
+        Run("send LevelManager LoadLevel 5\nwait 0.1");
+        LevelManager.instance.LevelComplete();
+        Assert.Equal(6, PlayerPrefs.GetInt("MaxLevel"));
+        PlayerPrefs.SetInt("MaxLevel", 8);
+        Run("send LevelManager LoadLevel 8\nwait 0.1");
+        LevelManager.instance.LevelComplete();
+        Assert.Equal(8, PlayerPrefs.GetInt("MaxLevel"));
+    }
 }
