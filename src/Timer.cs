@@ -156,6 +156,7 @@ public class Timer : MonoBehaviour
         ticking = false;
         elapsedTime = 0;
         startTime = Time.time;
+        StopCoroutine("DelayStart");
         StopCoroutine("ClockFlash");
         StopCoroutine("FastClockFlash");
         beepStarted = false;

@@ -229,6 +229,18 @@ public class TimerTests : GameTest
     }
 
     [Fact]
+    public void DeliveryBeforeTheClockStartsKeepsItStopped()
+    {
+        Start(1);
+        NeedLogic nl = GameManager.instance.needLogic;
+        Assert.True(Play.Until(() => nl.itemNeedIndex1 != -1 || nl.itemNeedIndex2 != -1 || nl.itemNeedIndex3 != -1, 10f));
+        int hand = new[] { nl.itemNeedIndex1, nl.itemNeedIndex2, nl.itemNeedIndex3 }.ToList().FindIndex(i => i != -1);
+        int need = new[] { nl.itemNeedIndex1, nl.itemNeedIndex2, nl.itemNeedIndex3 }[hand];
+        Run($"touch {Play.Named(need)} RequestHand{hand + 1}\nwait 1.5");
+        Assert.False(nl.timers[hand].ticking);
+    }
+
+    [Fact]
     public void BoiledKettleEndsLevelTwoWithoutTakingALife()
     {
         PlayerPrefs.SetInt("Level", 2);
