@@ -46,6 +46,13 @@ static class Services
         return own.Length == 0 ? 0 : own[0].Score;
     }
 
+    /// <summary>Ends this run of the game (its exceptions count first), keeping saved data and Steam.</summary>
+    public static void Relaunch()
+    {
+        Assert.Equal(0, EngineHost.ExceptionCount);
+        EngineHost.Reset();
+    }
+
     public static string Text(string name)
     {
         return Scenes.Find(name).GetComponent<TextMeshProUGUI>().text;
@@ -120,7 +127,7 @@ public class ServiceJobTests : GameTest
 
         // Unlocked on Steam from another machine: the next start shows it.
         new Achievement(Scenes.achievementData.achievements[3].SteamBackendName).Trigger();
-        EngineHost.Reset();
+        Services.Relaunch();
         Start(0, "wait 0.1");
         Assert.True(Services.Saved()[3].isAchieved);
         Assert.Equal("Wrong Pot", Services.Text("ToDo3 Name"));
@@ -188,7 +195,7 @@ public class ServiceJobTests : GameTest
 
         Run("quit");
         Assert.False(SteamClient.IsValid);
-        EngineHost.Reset();
+        Services.Relaunch();
         Start(0, "wait 0.1");
         Assert.True(SteamClient.IsValid);
     }
