@@ -57,13 +57,12 @@ public class AchievementManagerTests : GameTest
     [Fact]
     public void SavedListWithOtherNamesOrLengthIsReset()
     {
-        string renamed = null;
         foreach (int round in new[] { 0, 1 })
         {
             Start(0, "wait 0.1");
             AchievementManager.instance.unlockAchievement(16);
-            renamed ??= PlayerPrefs.GetString("AchievementData").Replace("\"Down Under\"", "\"Way Down\"");
-            PlayerPrefs.SetString("AchievementData", round == 0 ? renamed
+            PlayerPrefs.SetString("AchievementData", round == 0
+                ? PlayerPrefs.GetString("AchievementData").Replace("\"Down Under\"", "\"Way Down\"")
                 : "{\"achievements\":[{\"Name\":\"Hands On\",\"isAchieved\":true,\"Progress\":1}]}");
             Restart();
             Assert.Equal(0, Data[16].Progress);

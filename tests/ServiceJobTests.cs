@@ -10,6 +10,7 @@ using Xunit;
 /// <summary>What the game saved and what the Steam stand-in holds, for the service tests.</summary>
 static class Services
 {
+#pragma warning disable CS0649 // filled by JsonUtility
     [Serializable]
     public class SavedList
     {
@@ -23,6 +24,7 @@ static class Services
         public bool isAchieved;
         public int Progress;
     }
+#pragma warning restore CS0649
 
     public static SavedAchievement[] Saved()
     {
