@@ -9,7 +9,7 @@ public class AchievementManagerTests : GameTest
 
     static void Restart()
     {
-        Services.Relaunch();
+        Relaunch();
         Start(0, "wait 0.1");
     }
 
@@ -69,7 +69,7 @@ public class AchievementManagerTests : GameTest
             Assert.False(Data[0].isAchieved);
             Assert.Equal(23, Services.Saved().Length);
             Assert.Equal("Down Under", Services.Saved()[16].Name);
-            Services.Relaunch();
+            Relaunch();
         }
     }
 

@@ -28,6 +28,15 @@ public abstract class GameTest : IDisposable
         Assert.Equal(0, EngineHost.ExceptionCount);
     }
 
+    /// <summary>
+    /// Ends this run of the game, keeping saved data and Steam; its scripts must not have thrown.
+    /// </summary>
+    protected static void Relaunch()
+    {
+        Assert.Equal(0, EngineHost.ExceptionCount);
+        EngineHost.Reset();
+    }
+
     protected static void Start(int scene, string commands = "")
     {
         Program.Start(scene);

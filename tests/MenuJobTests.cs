@@ -35,7 +35,7 @@ public class MenuJobTests : GameTest
 
     static void Launch()
     {
-        EngineHost.Reset();
+        Relaunch();
         Start(0, "key Space\nwait 4.1");
     }
 
@@ -84,7 +84,7 @@ public class MenuJobTests : GameTest
         Run("wait 0.6");
         Assert.Equal(new Vector3(0f, 0f, -10f), cam.position);
 
-        EngineHost.Reset();
+        Relaunch();
         PlayerPrefs.SetInt("EnableVFX", 0);
         Start(0, "key Space\nwait 4\ntouch PlayerHand TitleLetters\nwait 0.5");
         Assert.Equal("Menu Evil", AudioManager.instance.music.clip.name);
@@ -190,7 +190,7 @@ public class MenuJobTests : GameTest
         Run("send MenuManager OnSelectChineseSimplified\nsend MenuManager OnCloseLanguageSelect");
         Assert.False(Shown("LanguageScreen"));
 
-        EngineHost.Reset();
+        Relaunch();
         Start(0, "wait 0.1");
         Assert.Equal("Button Selected", Find("ChineseSimplified").GetComponent<Image>().sprite.name);
         Assert.Equal("Button", Find("English").GetComponent<Image>().sprite.name);
@@ -288,7 +288,7 @@ public class MenuJobTests : GameTest
         Assert.Equal("Press any key", Text("AnyKeyPrompt"));
         Assert.Equal(0, PlayerPrefs.GetInt("Input"));
 
-        EngineHost.Reset();
+        Relaunch();
         Start(1, "wait 3.6\nstick 0.5 0\nstick 0 0\naction Pause");
         Assert.True(Shown("PauseMenu"));
         Assert.True(Shown("Resume Highlight"));
@@ -312,12 +312,12 @@ public class MenuJobTests : GameTest
         Assert.Equal(1, LevelManager.instance.GetCurrentLevel());
         Assert.True(Shown("Level1"));
 
-        EngineHost.Reset();
+        Relaunch();
         Start(0, "send ButtonManager NewGameButton\nwait 3\nclick\nwait 5.5");
         Assert.Equal(1, Scene());
         Assert.Equal("Level 1", AudioManager.instance.music.clip.name);
 
-        EngineHost.Reset();
+        Relaunch();
         PlayerPrefs.SetInt("MaxLevel", 3);
         Start(0, "wait 0.5");
         Assert.True(Shown("ContinueLabel"));
@@ -331,7 +331,7 @@ public class MenuJobTests : GameTest
         Assert.Equal(3, LevelManager.instance.GetCurrentLevel());
         Assert.True(Shown("Level3"));
 
-        EngineHost.Reset();
+        Relaunch();
         Start(0, "wait 0.5\nsend LevelManager LoadLevel 2\nwait 0.1");
         Assert.Equal(1, Scene());
         Assert.True(Shown("Level2"));

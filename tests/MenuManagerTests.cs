@@ -77,7 +77,7 @@ public class MenuManagerTests : GameTest
         Assert.True(Shown("PlayBox"));
         Assert.False(Shown("EndlessModeBox"));
 
-        EngineHost.Reset();
+        Relaunch();
         PlayerPrefs.SetInt("MaxLevel", 8);
         Start(0, "wait 0.1");
         Assert.False(Shown("PlayBox"));

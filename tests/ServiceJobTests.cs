@@ -48,13 +48,6 @@ static class Services
         return own.Length == 0 ? 0 : own[0].Score;
     }
 
-    /// <summary>Ends this run of the game (its exceptions count first), keeping saved data and Steam.</summary>
-    public static void Relaunch()
-    {
-        Assert.Equal(0, EngineHost.ExceptionCount);
-        EngineHost.Reset();
-    }
-
     public static string Text(string name)
     {
         return Scenes.Find(name).GetComponent<TextMeshProUGUI>().text;
@@ -129,7 +122,7 @@ public class ServiceJobTests : GameTest
 
         // Unlocked on Steam from another machine: the next start shows it.
         new Achievement(Scenes.achievementData.achievements[3].SteamBackendName).Trigger();
-        Services.Relaunch();
+        Relaunch();
         Start(0, "wait 0.1");
         Assert.True(Services.Saved()[3].isAchieved);
         Assert.Equal("Wrong Pot", Services.Text("ToDo3 Name"));
@@ -197,7 +190,7 @@ public class ServiceJobTests : GameTest
 
         Run("quit");
         Assert.False(SteamClient.IsValid);
-        Services.Relaunch();
+        Relaunch();
         Start(0, "wait 0.1");
         Assert.True(SteamClient.IsValid);
     }

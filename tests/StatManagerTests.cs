@@ -10,7 +10,7 @@ public class StatManagerTests : GameTest
         Start(0, "wait 0.1");
         SteamUserStats.SetStat("itemGives", 5);
         SteamUserStats.StoreStats();
-        Services.Relaunch();
+        Relaunch();
         Start(0, "wait 0.1");
         StatManager.instance.incrementStatGive();
         StatManager.instance.SavePlayerStats();
