@@ -29,23 +29,6 @@ namespace UnityEngine
             this.stateName = stateName;
             stateTime = normalizedTime;
         }
-
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo(stateName, stateTime);
-    }
-
-    public struct AnimatorStateInfo
-    {
-        private readonly string name;
-
-        internal AnimatorStateInfo(string name, float normalizedTime)
-        {
-            this.name = name;
-            this.normalizedTime = normalizedTime;
-        }
-
-        public float normalizedTime { get; }
-
-        public bool IsName(string name) => name != null && name == this.name;
     }
 
     public sealed class ParticleSystem : Component
