@@ -66,7 +66,6 @@ namespace UnityEngine
     {
         public int width;
         public int height;
-        public int refreshRate;
     }
 
     public static class Screen
@@ -83,7 +82,7 @@ namespace UnityEngine
 
         public static Resolution currentResolution
         {
-            get { return new Resolution { width = 1920, height = 1080, refreshRate = 60 }; }
+            get { return new Resolution { width = 1920, height = 1080 }; }
         }
     }
 }

@@ -180,11 +180,6 @@ namespace UnityEngine
         {
             LogError(message);
         }
-
-        public static void LogException(Exception exception)
-        {
-            Emit("Exception: " + exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "", LogType.Exception);
-        }
     }
 
     public static class Application
@@ -198,11 +193,6 @@ namespace UnityEngine
         public static string version
         {
             get { return "1.0"; }
-        }
-
-        public static bool isEditor
-        {
-            get { return false; }
         }
 
         internal static void Raise(string condition, string stackTrace, LogType type)

@@ -106,11 +106,6 @@ namespace UnityEngine
             get { return pressed.Count > 0; }
         }
 
-        public static bool GetMouseButton(int button)
-        {
-            return GetKey(KeyCode.Mouse0 + button);
-        }
-
         public static bool GetMouseButtonDown(int button)
         {
             return GetKeyDown(KeyCode.Mouse0 + button);
@@ -143,7 +138,6 @@ namespace UnityEngine.InputSystem
     public class InputAction
     {
         private bool held;
-        private bool pressedEdge;
         private bool releasedEdge;
         private Vector2 value;
 
@@ -159,37 +153,24 @@ namespace UnityEngine.InputSystem
             return held;
         }
 
-        public bool WasPressedThisFrame()
-        {
-            return pressedEdge;
-        }
-
         public bool WasReleasedThisFrame()
         {
             return releasedEdge;
         }
 
-        // A Vector2 action reads its value; a button reads 1 while held.
+        // Only the Move action is read, as a Vector2.
         public TValue ReadValue<TValue>() where TValue : struct
         {
             if (typeof(TValue) == typeof(Vector2))
             {
                 return (TValue)(object)value;
             }
-            if (typeof(TValue) == typeof(float))
-            {
-                return (TValue)(object)(held ? System.Math.Max(1f, value.magnitude) : 0f);
-            }
             return default(TValue);
         }
 
         internal void Set(bool down)
         {
-            if (down && !held)
-            {
-                pressedEdge = true;
-            }
-            else if (!down && held)
+            if (!down && held)
             {
                 releasedEdge = true;
             }
@@ -204,7 +185,6 @@ namespace UnityEngine.InputSystem
 
         internal void EndFrame()
         {
-            pressedEdge = false;
             releasedEdge = false;
         }
 

@@ -24,7 +24,6 @@ namespace UnityEngine
     public sealed class PhysicsMaterial2D : Object
     {
         public float bounciness { get; set; }
-        public float friction { get; set; } = 0.4f;
     }
 
     public sealed class AudioClip : Object

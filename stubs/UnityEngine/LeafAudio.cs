@@ -6,7 +6,6 @@ namespace UnityEngine
     {
         private float vol = 1f;
         private bool playing;
-        private bool paused;
 
         public AudioClip clip { get; set; }
 
@@ -27,7 +26,6 @@ namespace UnityEngine
                 return;
             }
             playing = true;
-            paused = false;
         }
 
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
@@ -36,20 +34,12 @@ namespace UnityEngine
 
         public void Pause()
         {
-            paused = playing;
             playing = false;
-        }
-
-        public void UnPause()
-        {
-            playing = playing || paused;
-            paused = false;
         }
 
         public void Stop()
         {
             playing = false;
-            paused = false;
         }
     }
 

@@ -274,11 +274,6 @@ namespace UnityEngine
         {
             get { return colliderRef.transform; }
         }
-
-        public Rigidbody2D rigidbody
-        {
-            get { return colliderRef.go.GetComponentInParent<Rigidbody2D>(); }
-        }
     }
 
     // Contacts declared by the host between two objects, turned each fixed step into pairs of
