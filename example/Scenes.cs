@@ -611,8 +611,7 @@ public static class Scenes
         Fader fader = MakeFader(false);
         bm.fader = fader;
 
-        // Camera and its effects. The shake bobs a rig that holds the camera, so the boss cameras
-        // can still move the camera itself while it shakes.
+        // Camera and its effects.
         Camera cam = Cam("Main Camera", 0f, 0f);
         cam.tag = "MainCamera";
         gm.mainCamera = cam.gameObject;
