@@ -740,9 +740,8 @@ public class GameManager : MonoBehaviour
         // The counter shakes on every call, even when no life is taken.
         StartCoroutine(ShakeLifeCounter());
 
-        // At 0 this still decrements to -1, and lives[-1] throws. Only values of 1 or more reach a
-        // valid sprite.
-        if (life >= 0)
+        // No life is taken below 0, so lives[life] stays a valid sprite.
+        if (life > 0)
         {
             life--;
             lifeCounter.sprite = lives[life];

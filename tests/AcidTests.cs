@@ -38,5 +38,10 @@ public class AcidTests : GameTest
         Assert.Equal(2, GameManager.instance.life);
         Run("wait 0.7");
         Assert.Equal(1, GameManager.instance.life);
+
+        // After the last life the acid keeps hurting: no life is taken below 0.
+        Run("wait 3");
+        Assert.Equal(0, GameManager.instance.life);
+        Assert.Same(GameManager.instance.lives[0], GameManager.instance.lifeCounter.sprite);
     }
 }
