@@ -1,9 +1,33 @@
+using System;
+using System.IO;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
 public class MenuManagerTests : GameTest
 {
+    [Fact]
+    public void QuitSavesTheModeFlagsItClears()
+    {
+        string path = Path.GetTempFileName();
+        Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", path);
+        try
+        {
+            PlayerPrefs.SetInt("MaxLevel", 8);
+            Start(0, "wait 1\nsend ButtonManager SwitchModeButton\nwait 3\nquit");
+            JsonNode ints = JsonNode.Parse(File.ReadAllText(path))["ints"];
+            Assert.Equal(8, (int)ints["MaxLevel"]);
+            Assert.Equal(0, (int)ints["RemixActive"]);
+            Assert.Equal(0, (int)ints["MenuReturnFromGame"]);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", null);
+            File.Delete(path);
+        }
+    }
+
     [Fact]
     public void PauseWaitsForTheTitleBreakAndAHeldPressTogglesOnce()
     {

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text.Json.Nodes;
 using Steamworks;
 using Steamworks.Data;
 using TMPro;
@@ -161,6 +163,29 @@ public class ServiceJobTests : GameTest
         }
         SteamUserStats.RequestCurrentStats();
         Assert.Equal(0, SteamUserStats.GetStatInt("itemGives"));
+    }
+
+    [Fact]
+    public void SteamKeepsStatsAndScoresFromAnEarlierRunInItsStoreFile()
+    {
+        string path = Path.GetTempFileName();
+        File.WriteAllText(path, "{\"stats\": {\"itemGives\": 2}, \"achievements\": [], "
+            + "\"leaderboards\": {\"globalLeaderboard\": [{\"name\": \"Earlier Run\", \"score\": 4321}]}}");
+        Environment.SetEnvironmentVariable("STEAM_STORE_PATH", path);
+        try
+        {
+            Start(1, "wait 4\nmouse 960 540");
+            DeliverToFirstHand();
+            Run("wait 0.1\nsend GameManager MainMenuButton\nwait 3\nsend MenuManager ShowLeaderboard");
+            Assert.Equal(3, PlayerPrefs.GetInt("s_Gives"));
+            Assert.Equal(3, (int)JsonNode.Parse(File.ReadAllText(path))["stats"]["itemGives"]);
+            Assert.Equal("1. Earlier Run: 4321", Services.Lines("GlobalScores")[0]);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("STEAM_STORE_PATH", null);
+            File.Delete(path);
+        }
     }
 
     [Fact]

@@ -1,5 +1,5 @@
 // Local stand-in for the Steam client and its servers: the Steamworks.Data values src/ uses
-// (achievements and leaderboards), kept in memory for the run. Left out: achievement display
+// (achievements and leaderboards), kept as SteamClient.cs says. Left out: achievement display
 // texts and icons (there is no schema), score details, uploaded files, friends other than the
 // local player, and every member src/ does not call.
 // Ranks are 1-based: the highest score is rank 1; equal scores rank in the order they were
@@ -70,6 +70,7 @@ namespace Steamworks.Data
                 return Task.FromResult<LeaderboardUpdate?>(null);
             }
             board.Keep(SteamClient.Name, score);
+            SteamUserStats.WriteStore();
             return Task.FromResult<LeaderboardUpdate?>(new LeaderboardUpdate(board.RankOf(SteamClient.Name)));
         }
 

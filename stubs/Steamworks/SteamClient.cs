@@ -1,5 +1,7 @@
 // Local stand-in for the Steam client and its servers (the Steamworks C# API that src/ calls).
-// It keeps, in memory for the run, the local user, int stats, achievements and leaderboards.
+// It keeps the local user, int stats, achievements and leaderboards: in memory for the run, and, as
+// Steam's servers do, from one run to the next in the JSON file named by the environment variable
+// STEAM_STORE_PATH when it is set (read at Init, written by StoreStats and score submissions).
 // Left out: the Steam process and network, app-id checks, the app's stats/achievement schema (any
 // name is accepted and achievements have no display texts), callbacks and events (src/ subscribes
 // to none), friends other than the local player, avatars, the overlay, and every member src/ does
@@ -7,6 +9,8 @@
 // false / 0 / null, which is what src/'s guards expect.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Text.Json.Nodes;
 using System.Threading.Tasks;
 using Steamworks.Data;
 
@@ -21,7 +25,7 @@ namespace Steamworks
         /// <summary>The local user's name: USER or USERNAME from the environment, else "Player". Null before the first Init.</summary>
         public static string Name { get; private set; }
 
-        /// <summary>Always succeeds (the app id is not checked) and, like a new session, loads the stored stats and achievements.</summary>
+        /// <summary>Always succeeds (the app id is not checked) and, like a new session, loads the stored stats, achievements and leaderboards.</summary>
         public static void Init(uint appid)
         {
             string user = Environment.GetEnvironmentVariable("USER");
@@ -31,6 +35,7 @@ namespace Steamworks
             }
             Name = string.IsNullOrEmpty(user) ? "Player" : user;
             IsValid = true;
+            SteamUserStats.ReadStore();
             SteamUserStats.Load();
         }
 
@@ -61,7 +66,8 @@ namespace Steamworks
     /// Stats, achievements and leaderboards. The servers' copy of stats and achievements is what
     /// StoreStats last stored; SetStat, Achievement.Trigger(false) / Clear and ResetAll change the
     /// client's copy, which Init and RequestCurrentStats reload from the servers' copy.
-    /// Leaderboards live on the servers only and survive Shutdown.
+    /// Leaderboards live on the servers only and survive Shutdown. With STEAM_STORE_PATH set, the
+    /// servers' copy is that file.
     /// </summary>
     public static class SteamUserStats
     {
@@ -70,6 +76,72 @@ namespace Steamworks
         static readonly Dictionary<string, Board> boards = new Dictionary<string, Board>();
         internal static readonly Dictionary<string, int> Stats = new Dictionary<string, int>();
         internal static readonly HashSet<string> Achieved = new HashSet<string>();
+
+        static string StorePath => Environment.GetEnvironmentVariable("STEAM_STORE_PATH");
+
+        /// <summary>Replaces the servers' copy with the store file, when there is one.</summary>
+        internal static void ReadStore()
+        {
+            if (string.IsNullOrEmpty(StorePath))
+            {
+                return;
+            }
+            storedStats.Clear();
+            storedAchieved.Clear();
+            boards.Clear();
+            if (!File.Exists(StorePath))
+            {
+                return;
+            }
+            JsonObject root = JsonNode.Parse(File.ReadAllText(StorePath)).AsObject();
+            foreach (var pair in root["stats"].AsObject())
+            {
+                storedStats[pair.Key] = pair.Value.GetValue<int>();
+            }
+            foreach (JsonNode name in root["achievements"].AsArray())
+            {
+                storedAchieved.Add(name.GetValue<string>());
+            }
+            foreach (var pair in root["leaderboards"].AsObject())
+            {
+                Board board = boards[pair.Key] = new Board(pair.Key);
+                foreach (JsonNode row in pair.Value.AsArray())
+                {
+                    board.Keep(row["name"].GetValue<string>(), row["score"].GetValue<int>());
+                }
+            }
+        }
+
+        /// <summary>Writes the servers' copy to the store file, when one is named.</summary>
+        internal static void WriteStore()
+        {
+            if (string.IsNullOrEmpty(StorePath))
+            {
+                return;
+            }
+            var stats = new JsonObject();
+            foreach (var pair in storedStats)
+            {
+                stats[pair.Key] = pair.Value;
+            }
+            var achievements = new JsonArray();
+            foreach (string name in storedAchieved)
+            {
+                achievements.Add(name);
+            }
+            var leaderboards = new JsonObject();
+            foreach (var pair in boards)
+            {
+                var rows = new JsonArray();
+                foreach (LeaderboardEntry entry in pair.Value.Entries(1, int.MaxValue))
+                {
+                    rows.Add(new JsonObject { ["name"] = entry.User.Name, ["score"] = entry.Score });
+                }
+                leaderboards[pair.Key] = rows;
+            }
+            var root = new JsonObject { ["stats"] = stats, ["achievements"] = achievements, ["leaderboards"] = leaderboards };
+            File.WriteAllText(StorePath, root.ToJsonString(new System.Text.Json.JsonSerializerOptions { WriteIndented = true }));
+        }
 
         internal static void Load()
         {
@@ -123,6 +195,7 @@ namespace Steamworks
             }
             storedAchieved.Clear();
             storedAchieved.UnionWith(Achieved);
+            WriteStore();
             return true;
         }
 

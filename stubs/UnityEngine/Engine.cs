@@ -209,8 +209,8 @@ namespace UnityEngine
             Console.WriteLine("OpenURL: " + url);
         }
 
-        // Sends OnApplicationQuit to every behaviour of an active object once and tells the host to
-        // stop.
+        // Sends OnApplicationQuit to every behaviour of an active object once, then saves PlayerPrefs
+        // as Unity does, and tells the host to stop.
         public static void Quit()
         {
             if (!EngineCore.quitSent)
@@ -223,6 +223,7 @@ namespace UnityEngine
                         Messages.Call(mb, "OnApplicationQuit", null, false);
                     }
                 }
+                PlayerPrefs.Save();
             }
             EngineHost.QuitRequested = true;
         }
