@@ -5,6 +5,9 @@ using System.Globalization;
 using System.Text;
 using TMPro;
 using UnityEngine;
+using UnityEngine.InputSystem;
+using UnityEngine.Rendering;
+using UnityEngine.Rendering.Universal;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -48,7 +51,7 @@ public static class Program
     }
 
     /// <summary>
-    /// Runs one command line and returns what it prints (only `look` prints).
+    /// Runs one command line and returns what it prints (`look`, and one line for a bad command).
     /// </summary>
     public static string Run(string line)
     {
@@ -57,20 +60,32 @@ public static class Program
         {
             return "";
         }
+        try
+        {
+            return Command(w);
+        }
+        catch (ArgumentException e)
+        {
+            return e.Message + "\n";
+        }
+    }
+
+    static string Command(string[] w)
+    {
         switch (w[0])
         {
             case "wait": Wait(F(w[1])); break;
             case "key": Key(w[1], true); EngineHost.Step(); Key(w[1], false); EngineHost.Step(); break;
-            case "hold": Key(w[1], true); EngineHost.Step(); break;
-            case "release": Key(w[1], false); EngineHost.Step(); break;
+            case "hold": Press(w[1], true); EngineHost.Step(); break;
+            case "release": Press(w[1], false); EngineHost.Step(); break;
             case "mouse": EngineHost.SetMousePosition(new Vector3(F(w[1]), F(w[2]), 0f)); break;
             case "click": Mouse(true); Mouse(false); break;
             case "down": Mouse(true); break;
             case "up": Mouse(false); break;
             case "action":
-                EngineHost.SetAction(w[1], true);
+                Press(w[1], true);
                 EngineHost.Step();
-                EngineHost.SetAction(w[1], false);
+                Press(w[1], false);
                 EngineHost.Step();
                 break;
             case "stick":
@@ -99,7 +114,28 @@ public static class Program
 
     static void Key(string name, bool down)
     {
-        EngineHost.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), name, true), down);
+        if (!Enum.TryParse(name, true, out KeyCode key))
+        {
+            throw new ArgumentException("no key or action named " + name);
+        }
+        EngineHost.SetKey(key, down);
+    }
+
+    /// <summary>
+    /// An input action by name (Interact also moves the Input Manager axis the game reads), else a key.
+    /// </summary>
+    static void Press(string name, bool down)
+    {
+        if (InputSystem.actions.FindAction(name) == null)
+        {
+            Key(name, down);
+            return;
+        }
+        EngineHost.SetAction(name, down);
+        if (name == "Interact")
+        {
+            EngineHost.SetAxis("Interact", down ? 1f : 0f);
+        }
     }
 
     static void Mouse(bool down)
@@ -109,15 +145,26 @@ public static class Program
     }
 
     /// <summary>
-    /// What the screen shows: scene, camera, music, then each shown object whose name has the text.
+    /// What the screen shows: scene, camera, music, post-processing, then each shown object whose
+    /// name has the text.
     /// </summary>
     public static string Look(string text)
     {
         StringBuilder sb = new StringBuilder();
         AudioSource music = AudioManager.instance != null ? AudioManager.instance.music : null;
-        sb.AppendLine("scene " + SceneManager.GetActiveScene().buildIndex
-            + ", camera " + (Camera.main != null ? Camera.main.name : "none")
+        Camera cam = Camera.main;
+        sb.Append("scene " + SceneManager.GetActiveScene().buildIndex + ", camera " + (cam == null ? "none"
+            : string.Format(CultureInfo.InvariantCulture, "{0} ({1:0.##}, {2:0.##}) rotation {3:0.#}", cam.name,
+                cam.transform.position.x, cam.transform.position.y, cam.transform.eulerAngles.z))
             + ", music " + (music != null && music.isPlaying && music.clip != null ? music.clip.name : "none"));
+        Volume volume = UnityEngine.Object.FindFirstObjectByType<Volume>();
+        if (volume != null && volume.enabled && volume.profile != null
+            && volume.profile.TryGet(out ColorAdjustments colour) && volume.profile.TryGet(out ChromaticAberration chromatic))
+        {
+            sb.Append(string.Format(CultureInfo.InvariantCulture, ", saturation {0:0.##}, chromatic aberration {1:0.##}",
+                colour.saturation.value, chromatic.intensity.value));
+        }
+        sb.AppendLine();
         foreach (GameObject root in EngineHost.Roots())
         {
             foreach (Transform t in root.GetComponentsInChildren<Transform>())
@@ -139,7 +186,8 @@ public static class Program
         TMP_Text tmp = go.GetComponent<TMP_Text>();
         if (tmp != null && tmp.enabled)
         {
-            return "text \"" + tmp.text.Replace("\n", " | ") + "\" alpha " + tmp.color.a.ToString("0.##", CultureInfo.InvariantCulture);
+            return "text \"" + tmp.text.Replace("\n", " | ") + "\" alpha " + tmp.color.a.ToString("0.##", CultureInfo.InvariantCulture)
+                + (tmp.font != null ? " font " + tmp.font.name : "");
         }
         SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
         if (sr != null && sr.enabled && sr.sprite != null)

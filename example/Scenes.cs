@@ -633,7 +633,7 @@ public static class Scenes
         bgl.remixBGs = Sprs("Remix Background 1", "Remix Background 2", "Remix Background 3", "Remix Background 4", "Remix Background 5", "Remix Background 6", "Remix Background 7", "Remix Background 8");
         bgl.CrashingFX = SrNode("CrashingFX", bg, 0f, 0f, false).gameObject;
         bgl.Embers = SrNode("Embers", bg, 0f, 0f, false).gameObject;
-        SrNode("Cloud", bg, 6f, 4f).gameObject.AddComponent<LerpToLeftOnce>();
+        SrNode("Cloud", null, 6f, 4f).gameObject.AddComponent<LerpToLeftOnce>();
 
         GameObject foreground = Node("Foreground");
         ObjectFade fade = foreground.AddComponent<ObjectFade>();

@@ -116,9 +116,15 @@ public class GrabHanderTests : GameTest
         Run("up\nwait 0.1");
         Assert.Null(GrabHander.instance.held);
 
-        Run($"untouch PlayerHand {item.name}\nwait 0.6\ntouch PlayerHand {item.name}\nstick 0.5 0\nstick 0 0\naction Interact");
+        // A press of the controller's Interact alone switches to the controller; the item is still blocked.
+        Run($"untouch PlayerHand {item.name}\nwait 0.6\ntouch PlayerHand {item.name}\naction Interact");
+        Assert.True(GrabHander.instance.controllerMode);
         Assert.Null(GrabHander.instance.held);
         Assert.False(item.GetComponent<Item>().grabbable);
+        Run($"wait 1\nuntouch PlayerHand {item.name}\nwait 0.05\ntouch PlayerHand {item.name}\nhold Interact\nwait 0.3");
+        Assert.Equal(item, GrabHander.instance.held);
+        Run("release Interact\nwait 0.1");
+        Assert.Null(GrabHander.instance.held);
     }
 
     [Fact]
