@@ -345,7 +345,10 @@ public static class Scenes
         Sr(hand, "Hand Open");
         gh.rb = hand.AddComponent<Rigidbody2D>();
         gh.rb.gravityScale = 0f;
-        gh.col = Circle(hand, true);
+        // The body collider is on the hand's layer 9; the grab trigger is on a child on layer 0,
+        // so grabbing still works while GrabHander has layers 9/10 and 9/14 ignored.
+        gh.col = Circle(hand, false);
+        Circle(Node("PlayerHandGrab", hand, 0f, y), true);
         gh.playerBounds = Node("PlayerBounds", null, 0f, 0f, false);
         gh.WolfTexture = wolfTexture;
 
@@ -460,6 +463,19 @@ public static class Scenes
         dark.darkness = SrNode("MenuDarkness", settings, -36f, 0f, false).gameObject;
         AusModeToggle aus = Toggle<AusModeToggle>("AusModeToggle", -2.5f, settings, out left, out right, out lb, out rb);
         aus.leftPoint = left; aus.rightPoint = right; aus.leftBound = lb; aus.rightBound = rb;
+
+        // Resolution buttons: on/off menu items whose look switches each time they are grabbed.
+        foreach ((string name, float y) in new[] { ("ResSmall", 2f), ("ResMedium", 0.5f), ("ResLarge", -1f) })
+        {
+            Item res = ItemObject(name, settings, -11.5f, y, -1);
+            res.menuItem = true;
+            res.isOnOff = true;
+            res.gameObject.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+            ItemStateSwitch look = res.gameObject.AddComponent<ItemStateSwitch>();
+            look.sr = res.GetComponent<SpriteRenderer>();
+            look.defaultSprite = look.sr.sprite;
+            look.activeSprite = Spr(name + " Selected");
+        }
 
         // Play room: level select items, mode boxes, labels, crowns.
         GameObject play = Node("PlayRoom");

@@ -51,10 +51,14 @@ public class Item : MonoBehaviour
     private float gravityScale, mass, linearDamping, angularDamping;
     private RigidbodyConstraints2D constraints;
 
-    void Start()
+    // Awake runs even for a disabled Item, such as a locked level's, so it too keeps its place.
+    void Awake()
     {
         startPos = transform.position;
+    }
 
+    void Start()
+    {
         if (isStuck)
         {
             Stuck();

@@ -184,13 +184,15 @@ public class LevelJobTests : GameTest
     [Fact]
     public void MenuItemLeavingTheMenuGoesBackToItsPlace()
     {
+        // A locked level's item: its Item is disabled before it could start.
         PlayerPrefs.SetInt("MenuReturnFromGame", 1);
         Start(0, "wait 2\nmouse 960 540\nwait 1");
-        GameObject item = Find("LevelItem1");
+        GameObject item = Find("LevelItem2");
+        Assert.False(item.GetComponent<Item>().enabled);
         Vector3 start = item.transform.position;
-        Run("touch PlayerHand LevelItem1\nclick\nmouse 960 100\nwait 3\nclick\nwait 0.1");
+        Run("touch PlayerHand LevelItem2\nclick\nmouse 960 100\nwait 3\nclick\nwait 0.1");
         Assert.True(item.transform.position.y < start.y - 2f);
-        Run("touch LevelItem1 MenuItemRespawner\nwait 0.1\nuntouch LevelItem1 MenuItemRespawner\nwait 0.05");
+        Run("touch LevelItem2 MenuItemRespawner\nwait 0.1\nuntouch LevelItem2 MenuItemRespawner\nwait 0.05");
         Assert.True(Vector3.Distance(start, item.transform.position) < 0.01f);
     }
 

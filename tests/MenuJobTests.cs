@@ -44,20 +44,19 @@ public class MenuJobTests : GameTest
         return " " + Mathf.RoundToInt(960f + (x - cameraX) * 108f) + " " + Mathf.RoundToInt(540f + y * 108f);
     }
 
-    // Walks the hand left into settings room 1 or 2, grabs the slider, drags it and lets go.
-    static void Drag(string slider, int room, float toX, float toY)
+    // Walks the hand left over a menu collider into the next room.
+    static void WalkLeft(string menuCollider)
     {
-        string walk = "mouse 0 540\nwait 0.3\ntouch PlayerHand MenuCollider13\nwait 0.05\nuntouch PlayerHand MenuCollider13";
-        if (room == 2)
-        {
-            walk += "\nwait 0.4\ntouch PlayerHand MenuCollider21\nwait 0.05\nuntouch PlayerHand MenuCollider21";
-        }
-        Run(walk);
-        float camX = room == 1 ? -18f : -36f;
+        Run("mouse 0 540\nwait 0.4\ntouch PlayerHand " + menuCollider + "\nwait 0.05\nuntouch PlayerHand " + menuCollider);
+    }
+
+    // Grabs the slider in the room whose camera is at camX, drags it and lets go.
+    static void Drag(string slider, float camX, float toX, float toY)
+    {
         Vector3 at = Find(slider).transform.position;
         bool hold = GameSettings.instance.GetHoldToHold();
         Run("mouse" + Px(camX, at.x, at.y) + "\nwait 1.5\ntouch PlayerHand " + slider + "\nwait 0.05\n" + (hold ? "down" : "click"));
-        Run("mouse" + Px(camX, toX, toY) + "\nwait 1\n" + (hold ? "up" : "click") + "\nwait 0.5");
+        Run("mouse" + Px(camX, toX, toY) + "\nwait 1\n" + (hold ? "up" : "click") + "\nwait 0.5\nuntouch PlayerHand " + slider);
     }
 
     [Fact]
@@ -117,46 +116,48 @@ public class MenuJobTests : GameTest
     [Fact]
     public void SettingsSlidersAreSavedAndShownAgainOnTheNextStart()
     {
-        // One slider a start: once a menu slider is dropped the hand passes through menu items.
+        // Every setting in one visit: the hand grabs with its own trigger, which the layers that
+        // stay ignored after a menu item is dropped leave alone.
         Launch();
-        Drag("MasterSlider", 1, -22f, 0f);
+        WalkLeft("MenuCollider13");
+        Drag("MasterSlider", -18f, -22f, 0f);
         Assert.InRange(AudioListener.volume, 0.45f, 0.6f);
+        Drag("MusicSlider", -18f, -20f, 1.8f);
+        Assert.InRange(AudioManager.instance.music.volume, 0.75f, 0.9f);
+        Drag("SFXSlider", -18f, -18f, -1.8f);
+        Assert.InRange(AudioManager.instance.sfx.volume, 0.15f, 0.3f);
+        Drag("DifficultySlider", -18f, -14f, 2.5f);
+        Assert.Equal(2, PlayerPrefs.GetInt("Difficulty"));
+        Assert.Equal(3f, Y("DifficultySlider"));
+        Run("mouse" + Px(-18f, -11.5f, 2f) + "\nwait 1.5\ntouch PlayerHand ResSmall\nwait 0.05\nclick");
+        Assert.Equal("ResSmall Selected", Find("ResSmall").GetComponent<SpriteRenderer>().sprite.name);
+        Run("click\nuntouch PlayerHand ResSmall\nwait 0.6\ntouch PlayerHand ResSmall\nwait 0.05\nclick");
+        Assert.Equal("ResSmall", Find("ResSmall").GetComponent<SpriteRenderer>().sprite.name);
+        Run("click\nuntouch PlayerHand ResSmall");
+        WalkLeft("MenuCollider21");
+        Drag("VFXToggle", -36f, -38f, 2f);
+        Assert.Equal(0, PlayerPrefs.GetInt("EnableVFX"));
+        Drag("HoldToggle", -36f, -34f, 0.5f);
+        Assert.Equal(1, PlayerPrefs.GetInt("HoldToHold"));
+        Drag("DarkModeToggle", -36f, -34f, -1f);
+        Assert.Equal(1, PlayerPrefs.GetInt("EnableDarkMode"));
+        Assert.True(Shown("MenuDarkness"));
+        Drag("AusModeToggle", -36f, -34f, -2.5f);
+        Assert.Equal(1, PlayerPrefs.GetInt("EnableAusMode"));
+        Assert.Equal(180f, Find("Camera2").transform.eulerAngles.z, 1);
+
         Launch();
         Assert.InRange(AudioListener.volume, 0.45f, 0.6f);
         Assert.InRange(Y("MasterSlider"), -0.3f, 0.6f);
-        Drag("MusicSlider", 1, -20f, 1.8f);
-        Assert.InRange(AudioManager.instance.music.volume, 0.75f, 0.9f);
-        Launch();
         Assert.InRange(AudioManager.instance.music.volume, 0.75f, 0.9f);
         Assert.InRange(Y("MusicSlider"), 1.5f, 2.4f);
-        Drag("SFXSlider", 1, -18f, -1.8f);
-        Assert.InRange(AudioManager.instance.sfx.volume, 0.15f, 0.3f);
-        Launch();
         Assert.InRange(AudioManager.instance.sfx.volume, 0.15f, 0.3f);
         Assert.InRange(Y("SFXSlider"), -2.1f, -1.2f);
-        Drag("DifficultySlider", 1, -14f, 2.5f);
-        Assert.Equal(2, PlayerPrefs.GetInt("Difficulty"));
         Assert.Equal(3f, Y("DifficultySlider"));
-        Launch();
-        Assert.Equal(3f, Y("DifficultySlider"));
-        Drag("VFXToggle", 2, -38f, 2f);
-        Assert.Equal(0, PlayerPrefs.GetInt("EnableVFX"));
-        Launch();
         Assert.Equal(-38f, X("VFXToggle"));
-        Drag("HoldToggle", 2, -34f, 0.5f);
-        Assert.Equal(1, PlayerPrefs.GetInt("HoldToHold"));
-        Launch();
         Assert.Equal(-34f, X("HoldToggle"));
-        Drag("DarkModeToggle", 2, -34f, -1f);
-        Assert.Equal(1, PlayerPrefs.GetInt("EnableDarkMode"));
-        Assert.True(Shown("MenuDarkness"));
-        Launch();
         Assert.True(Shown("MenuDarkness"));
         Assert.Equal(-34f, X("DarkModeToggle"));
-        Drag("AusModeToggle", 2, -34f, -2.5f);
-        Assert.Equal(1, PlayerPrefs.GetInt("EnableAusMode"));
-        Assert.Equal(180f, Find("Camera2").transform.eulerAngles.z, 1);
-        Launch();
         Assert.Equal(180f, Find("Camera3").transform.eulerAngles.z, 1);
         Assert.Equal(-34f, X("AusModeToggle"));
 

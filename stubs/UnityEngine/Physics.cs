@@ -277,7 +277,9 @@ namespace UnityEngine
     }
 
     // Contacts declared by the host between two objects, turned each fixed step into pairs of
-    // live colliders and diffed against the previous step.
+    // live colliders and diffed against the previous step. An object's colliders are its own and
+    // those of its children on the same Rigidbody2D; each pair's layers are tested on their own.
+    // Messages go to each collider's object and to its Rigidbody2D's object.
     internal static class Contacts
     {
         private static readonly List<KeyValuePair<GameObject, GameObject>> touching = new List<KeyValuePair<GameObject, GameObject>>();
@@ -318,25 +320,40 @@ namespace UnityEngine
             return !c.destroyed && c.enabledFlag && !c.go.destroyed && c.go.activeInHierarchy;
         }
 
+        private static Rigidbody2D Body(GameObject go)
+        {
+            return go.GetComponentInParent<Rigidbody2D>();
+        }
+
+        private static List<Collider2D> Colliders(GameObject root)
+        {
+            Rigidbody2D body = Body(root);
+            List<Collider2D> found = new List<Collider2D>();
+            foreach (Collider2D c in root.GetComponentsInChildren<Collider2D>())
+            {
+                if (Usable(c) && (c.go == root || (body != null && Body(c.go) == body)))
+                {
+                    found.Add(c);
+                }
+            }
+            return found;
+        }
+
         internal static void Step()
         {
             touching.RemoveAll(p => p.Key.destroyed || p.Value.destroyed);
             List<(Collider2D, Collider2D, bool)> now = new List<(Collider2D, Collider2D, bool)>();
             foreach (KeyValuePair<GameObject, GameObject> p in touching)
             {
-                if (Physics2D.GetIgnoreLayerCollision(p.Key.layer, p.Value.layer))
+                List<Collider2D> others = Colliders(p.Value);
+                foreach (Collider2D a in Colliders(p.Key))
                 {
-                    continue;
-                }
-                foreach (Component ca in p.Key.components)
-                {
-                    if (!(ca is Collider2D a) || !Usable(a))
+                    Rigidbody2D body = Body(a.go);
+                    foreach (Collider2D b in others)
                     {
-                        continue;
-                    }
-                    foreach (Component cb in p.Value.components)
-                    {
-                        if (cb is Collider2D b && Usable(b))
+                        // Colliders on one body (a held item and the hand) never touch each other.
+                        bool sameBody = a == b || (body != null && Body(b.go) == body);
+                        if (!sameBody && !Physics2D.GetIgnoreLayerCollision(a.go.layer, b.go.layer))
                         {
                             now.Add((a, b, a.isTrigger || b.isTrigger));
                         }
@@ -367,13 +384,23 @@ namespace UnityEngine
             Deliver(b, a, trigger, phase);
         }
 
-        // Tells every behaviour on own's object about other.
+        // Tells every behaviour on own's object, and on the object of own's Rigidbody2D, about other.
         private static void Deliver(Collider2D own, Collider2D other, bool trigger, string phase)
         {
             if (own.go.destroyed || !own.go.activeInHierarchy || other.go.destroyed)
             {
                 return;
             }
+            Rigidbody2D body = Body(own.go);
+            Tell(own.go, other, trigger, phase);
+            if (body != null && body.go != own.go)
+            {
+                Tell(body.go, other, trigger, phase);
+            }
+        }
+
+        private static void Tell(GameObject own, Collider2D other, bool trigger, string phase)
+        {
             object arg = other;
             if (!trigger)
             {
@@ -382,9 +409,9 @@ namespace UnityEngine
                 arg = collision;
             }
             string message = (trigger ? "OnTrigger" : "OnCollision") + phase + "2D";
-            foreach (Component c in own.go.components.ToArray())
+            foreach (Component c in own.components.ToArray())
             {
-                if (c is MonoBehaviour mb && !mb.destroyed && own.go.activeInHierarchy)
+                if (c is MonoBehaviour mb && !mb.destroyed && own.activeInHierarchy)
                 {
                     Messages.Call(mb, message, arg, false);
                 }
