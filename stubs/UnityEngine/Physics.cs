@@ -352,7 +352,7 @@ namespace UnityEngine
                     foreach (Collider2D b in others)
                     {
                         // Colliders on one body (a held item and the hand) never touch each other.
-                        bool sameBody = a == b || (body != null && Body(b.go) == body);
+                        bool sameBody = body != null && Body(b.go) == body;
                         if (!sameBody && !Physics2D.GetIgnoreLayerCollision(a.go.layer, b.go.layer))
                         {
                             now.Add((a, b, a.isTrigger || b.isTrigger));
