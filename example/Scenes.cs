@@ -248,7 +248,7 @@ public static class Scenes
 
     /// <summary>
     /// The shake moves a rig that holds the camera, so whatever places the camera itself (the
-    /// boss cameras, the title's reset after the shake) is not undone by the shake.
+    /// boss cameras) is not undone by the shake.
     /// </summary>
     static UpDownUIMovement Rig(Camera cam)
     {
@@ -390,7 +390,7 @@ public static class Scenes
         mm.camera5 = Cam("Camera5", 36f, 0f, false);
         mm.camera3.gameObject.AddComponent<CameraAspectAdjuster>();
         mm.camera3.gameObject.AddComponent<ScreenScaler>();
-        mm.titleCameraShaker = Rig(mm.camera3);
+        mm.titleCameraShaker = mm.camera3.gameObject.AddComponent<UpDownUIMovement>();
         mm.titleCameraShaker.xAxis = true;
         mm.titleCameraShaker.yAxis = true;
         mm.titleCameraShaker.amplitude = 0.2f;

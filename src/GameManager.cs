@@ -356,11 +356,8 @@ public class GameManager : MonoBehaviour
 
             if (pauseMenuActive)
             {
-                // The pot timer is toggled on both open and close, so every open must be matched
-                // by a close through this path to keep it in step.
-                potTimer.PauseUnpause();
-                // ResumeButton does not call PauseUnpause itself, so closing the menu by a button
-                // click does not toggle the pot timer.
+                // ResumeButton toggles the pot timer back, whether the key or a button closes the
+                // menu.
                 ResumeButton();
             }
             else
@@ -403,6 +400,7 @@ public class GameManager : MonoBehaviour
         pauseMenuActive = false;
 
         Time.timeScale = 1;
+        potTimer.PauseUnpause();
 
         if (!grabHander.controllerMode)
         {

@@ -805,10 +805,10 @@ public class GrabHander : MonoBehaviour
                     // of falling.
                     held.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
                 }
-                    if (!held.GetComponent<Item>().menuItem)
+                    if (!held.GetComponent<Item>().menuItem && held.GetComponent<Item>().liftable)
                 {
-                    // Restores the layer stored by RBFixOnGrab; only non-menu items had it changed
-                    // there.
+                    // Restores the layer stored by RBFixOnGrab; only liftable non-menu items had it
+                    // changed there.
                     held.layer = tempLayer;
                 }
                 else
@@ -911,7 +911,7 @@ public class GrabHander : MonoBehaviour
                     held.GetComponent<Rigidbody2D>().gravityScale = GameManager.instance.gravityScale;
                 }
                 
-                if (held.GetComponent<Item>().menuItem == false)
+                if (held.GetComponent<Item>().menuItem == false && held.GetComponent<Item>().liftable)
                 {
                     held.layer = tempLayer;
                 }

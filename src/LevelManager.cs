@@ -108,8 +108,8 @@ public class LevelManager : MonoBehaviour
     // Wait given time before loading a random level
     public void WaitLoadRandomLevel(float time)
     {
-        // Drawn as LoadRandomLevel does: the int overload excludes the upper bound, so 1 to 7.
-        int randomLevel = Random.Range(1, maxLevels);
+        // Drawn as LoadRandomLevel does: the int overload excludes the upper bound, so 1 to 8.
+        int randomLevel = Random.Range(1, maxLevels + 1);
         Debug.Log("[LevelManager] Waiting to load random level...");
         StartCoroutine(WaitAndLoad(time, randomLevel));
     }
@@ -153,8 +153,8 @@ public class LevelManager : MonoBehaviour
 
     public void LoadRandomLevel()
     {
-        // Yields 1 to 7; the int overload never returns maxLevels.
-        LoadLevel(Random.Range(1,maxLevels));
+        // Yields 1 to 8; the int overload excludes its upper bound.
+        LoadLevel(Random.Range(1,maxLevels + 1));
     }
 
     public void LevelComplete()

@@ -234,7 +234,6 @@ public class MenuManager : MonoBehaviour
             HideTitleItems();
             waitForInput = true;
             anyKeyPrompt.SetActive(true);
-            black.SetActive(false);
         }
         else
         {           

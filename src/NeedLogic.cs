@@ -323,11 +323,8 @@ public class NeedLogic : MonoBehaviour
                         {
                             case 1:
                                 {
-                                    if (Hand1State == HandStates.Retracted)
+                                    if (Hand1State == HandStates.Retracted && itemsOnScreen.Count != 0)
                                     {
-                                        // The pool is rebuilt just above but not checked for
-                                        // empty, so the earlier count check only refers to the
-                                        // state before the rebuild.
                                         GameObject chosenitem = itemsOnScreen[Random.Range(0, itemsOnScreen.Count)];
                                         //Make Sure 2 Hands cant have same items
                                         if (!chosenitem.GetComponent<Item>().menuItem && itemNeedIndex2 != chosenitem.GetComponent<Item>().itemIndex && itemNeedIndex3 != chosenitem.GetComponent<Item>().itemIndex)
@@ -346,7 +343,7 @@ public class NeedLogic : MonoBehaviour
                                 }
                             case 2:
                                 {
-                                    if (Hand2State == HandStates.Retracted)
+                                    if (Hand2State == HandStates.Retracted && itemsOnScreen.Count != 0)
                                     {
                                         GameObject chosenitem = itemsOnScreen[Random.Range(0, itemsOnScreen.Count)];
                                         //Make Sure 2 Hands cant have same items
@@ -366,7 +363,7 @@ public class NeedLogic : MonoBehaviour
                                 }
                             case 3:
                                 {
-                                    if (Hand3State == HandStates.Retracted)
+                                    if (Hand3State == HandStates.Retracted && itemsOnScreen.Count != 0)
                                     {
                                         GameObject chosenitem = itemsOnScreen[Random.Range(0, itemsOnScreen.Count)];
                                         //Make Sure 2 Hands cant have same items

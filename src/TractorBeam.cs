@@ -7,8 +7,8 @@ public class TractorBeam : MonoBehaviour
 
     private void Start()
     {
-        // Volume is 0.35 divided by the SFX setting; a setting of 0 mutes it.
-        if (GameSettings.instance.GetVolume(GameSettings.ChannelType.SFX) != 0) SFX.volume = 0.35f / GameSettings.instance.GetVolume(GameSettings.ChannelType.SFX);
+        // Volume is 0.35 times the SFX setting; a setting of 0 mutes it.
+        if (GameSettings.instance.GetVolume(GameSettings.ChannelType.SFX) != 0) SFX.volume = 0.35f * GameSettings.instance.GetVolume(GameSettings.ChannelType.SFX);
         else SFX.volume = 0;
     }
 

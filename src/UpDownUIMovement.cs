@@ -99,9 +99,5 @@ public class UpDownUIMovement : MonoBehaviour
             transform.localPosition = posOffset;
         }
 
-        // Stores the moved position back as the base, so each step adds its offset on top of the
-        // last.
-        posOffset = transform.localPosition;
-
     }
 }

@@ -42,6 +42,6 @@ public class ButtonManagerTests : GameTest
             Assert.Equal(count >= 20, Play.Achieved(13));
         }
         Assert.Equal(20, PlayerPrefs.GetInt("EndlessCountHighScore"));
-        Assert.InRange(PlayerPrefs.GetInt("Level"), 1, 7);
+        Assert.InRange(PlayerPrefs.GetInt("Level"), 1, 8);
     }
 }

@@ -143,6 +143,9 @@ public class LevelJobTests : GameTest
     public void HandGrabsCarriesAndDropsWithMouseAndController()
     {
         Start(1, "wait 4\nmouse 960 540\nwait 1");
+        // The wolf is petted, not lifted: it keeps its own layer.
+        Run("touch PlayerHand Wolf\nclick\nwait 0.2\nclick\nwait 0.1\nuntouch PlayerHand Wolf");
+        Assert.Equal(10, Find("Wolf").layer);
         GameObject item = Play.Items()[0];
         Transform hand = GrabHander.instance.transform;
         Vector3 offset = hand.position - item.transform.position;
@@ -271,7 +274,7 @@ public class LevelJobTests : GameTest
         PlayerPrefs.SetInt("MaxLevel", 8);
         Start(0, "wait 1\nsend ButtonManager EndlessModeButton\nwait 2.5");
         Assert.Equal(1, Scene);
-        Assert.InRange(PlayerPrefs.GetInt("Level"), 1, 7);
+        Assert.InRange(PlayerPrefs.GetInt("Level"), 1, 8);
         Assert.Equal(1, PlayerPrefs.GetInt("EndlessMode"));
         Assert.True(Shown("ScoreLabel") && Shown("ScoreValue"));
 

@@ -4,17 +4,27 @@ using Xunit;
 public class LevelManagerTests : GameTest
 {
     [Fact]
-    public void RandomLevelsAreOneToSeven()
+    public void RandomLevelsAreOneToEight()
     {
         Start(0);
-        for (int seed = 0; seed < 24; seed++)
+        bool[] last = new bool[2];
+        for (int seed = 0; seed < 40; seed++)
         {
             Random.InitState(seed);
-            LevelManager.instance.WaitLoadRandomLevel(0f);
+            if (seed % 2 == 0)
+            {
+                LevelManager.instance.WaitLoadRandomLevel(0f);
+            }
+            else
+            {
+                LevelManager.instance.LoadRandomLevel();
+            }
             Run("wait 0.05");
             int level = PlayerPrefs.GetInt("Level");
-            Assert.InRange(level, 1, 7);
+            Assert.InRange(level, 1, 8);
+            last[seed % 2] |= level == 8;
         }
+        Assert.Equal(new[] { true, true }, last);
         Assert.Equal(1, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
     }
 

@@ -89,6 +89,9 @@ public class MechanicsJobTests : GameTest
         Assert.Equal("Kettle1", Sprite("KettleNext"));
         Assert.True(Find("KettleLayer1").GetComponent<AudioSource>().enabled);
         Assert.False(Find("KettleLayer2").GetComponent<AudioSource>().enabled);
+        // Paused by key and resumed by the on-screen button, the kettle sounds again.
+        Run("action Pause\nwait 0.1\nsend GameManager ResumeButton");
+        Assert.True(Find("KettleLayer1").GetComponent<AudioSource>().isPlaying);
         Assert.False(Shown("KettleSteam"));
         Assert.False(Shown("KettleCountdown"));
 
@@ -146,6 +149,7 @@ public class MechanicsJobTests : GameTest
     public void SpaceShipBeamsItemsUp()
     {
         PlayerPrefs.SetInt("Level", 5);
+        PlayerPrefs.SetFloat("SFXVolume", 0.5f);
         Start(1, "wait 7.5");
         VolumeProfile profile = Profile();
         Assert.Equal(-12f, Find("SpaceShip").transform.position.x);
@@ -155,6 +159,7 @@ public class MechanicsJobTests : GameTest
 
         WaitUntil(() => Shown("TractorBeam"), 3f);
         Assert.Equal("Space Ship Beaming", Sprite("SpaceShip"));
+        Assert.Equal(0.175f, Find("TractorBeam").GetComponent<AudioSource>().volume, 3);
         string item = Spawned().name;
         Run("touch " + item + " TractorBeam\nwait 0.6");
         Assert.Equal(-0.1f, Find(item).GetComponent<Rigidbody2D>().gravityScale);
@@ -420,6 +425,8 @@ public class MechanicsJobTests : GameTest
         float y = Find("AnyKeyPrompt").transform.position.y;
         Run("wait 0.3");
         Assert.NotEqual(y, Find("AnyKeyPrompt").transform.position.y);
+        Run("wait 2");
+        Assert.InRange(Find("AnyKeyPrompt").transform.position.y, -3.0101f, -2.9899f);
 
         PlayerPrefs.SetInt("MaxLevel", 8);
         Start(0, "wait 0.1");

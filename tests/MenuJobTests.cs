@@ -62,14 +62,17 @@ public class MenuJobTests : GameTest
     [Fact]
     public void TitleDropsTheHandInAndBreaksIntoTheEvilTrack()
     {
+        PlayerPrefs.SetInt("EnableDarkMode", 1);
         Start(0, "wait 1");
         Assert.True(Shown("AnyKeyPrompt"));
+        Assert.True(Shown("Black"));
         Assert.False(Shown("PlayerHand"));
         Assert.False(Shown("SettingsSign"));
         Assert.Equal("Menu", AudioManager.instance.music.clip.name);
 
         Run("key Space\nwait 0.5");
         Assert.False(Shown("AnyKeyPrompt"));
+        Assert.False(Shown("Black"));
         Assert.True(Shown("PlayerHand"));
         Assert.False(Shown("PlaySign"));
         Run("wait 4");
