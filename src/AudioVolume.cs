@@ -110,8 +110,8 @@ public class AudioVolume : MonoBehaviour
         }
         transform.position = new Vector2(transform.position.x, height);
 
-        // Uses the field vol, not the freshly computed height, so at start the bounds centre on
-        // vol's current value.
+        // The bounds centre on the volume the slider was just set to.
+        vol = (height - minHeight) / (maxHeight - minHeight);
         upDown[0] = (int)Mathf.Round(vol * 10.0f) - 1;
         upDown[1] = (int)Mathf.Round(vol * 10.0f) + 1;
     }

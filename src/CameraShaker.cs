@@ -28,10 +28,10 @@ public class CameraShaker : MonoBehaviour
         float elapsed = 0.0f;
 
         while (elapsed < duration) {
-            float x = (Random.value - 0.1f) * strength;
-            // Random.value is in [0,1], so with strength 2 the offset spans -0.2 to 1.8, not
-            // centred on zero; y also follows the boss camera step of 10.5 units per currentCam.
-            float y = bcc.currentCam * 10.5f + (Random.value - 0.1f) * strength;
+            float x = startPos.x + (Random.value - 0.5f) * strength;
+            // With strength 2 the offset spans -1 to 1 around the rest position; y also follows
+            // the boss camera step of 10.5 units per currentCam.
+            float y = startPos.y + bcc.currentCam * 10.5f + (Random.value - 0.5f) * strength;
             transform.localPosition = new Vector3(x, y, -10.0f);
             elapsed += Time.deltaTime;
             yield return null;

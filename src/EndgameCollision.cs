@@ -16,4 +16,10 @@ public class EndgameCollision : MonoBehaviour
         Physics2D.IgnoreLayerCollision(9, 14, false);
         StopCoroutine("ChangeLayer");
     }
+
+    // Disabling or destroying the object stops the wait, so the layers collide again here.
+    void OnDisable()
+    {
+        Physics2D.IgnoreLayerCollision(9, 14, false);
+    }
 }

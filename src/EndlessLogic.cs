@@ -42,6 +42,7 @@ public class EndlessLogic : MonoBehaviour
             ScoreLabel.enabled = true;
             ScoreVal.enabled = true;
             TotalScore = finalScore;
+            _displayedScore = finalScore;
             StartCoroutine(FadeInAlpha());
         }
         else
@@ -105,8 +106,7 @@ public class EndlessLogic : MonoBehaviour
     {
         float animationDuration = 1f; // default 1 second
         float timer = 0f;
-        // _displayedScore starts at 0 in each scene, so the first score animates up from 0 even
-        // though Start has already shown the saved score.
+        // Start sets _displayedScore to the saved score, so the first score counts up from there.
         float startingScore = _displayedScore;
 
         while (timer < animationDuration)

@@ -22,11 +22,10 @@ public class LerpToLeftOnce : MonoBehaviour
         {
             float step = speed * Time.deltaTime;
             // Moves a fixed fraction of the remaining gap each frame, so it slows down as it nears
-            // the target and snaps to it within 0.01. It reads localPosition but writes the world
-            // position, so the two only agree when the object has no offset parent.
-            transform.position = Vector3.Lerp(transform.localPosition, targetPosition, step);
+            // the target and snaps to it within 0.01.
+            transform.position = Vector3.Lerp(transform.position, targetPosition, step);
 
-            if (Vector3.Distance(transform.localPosition, targetPosition) < 0.01f)
+            if (Vector3.Distance(transform.position, targetPosition) < 0.01f)
             {
                 transform.position = targetPosition;
                 hasReachedTarget = true;

@@ -44,9 +44,9 @@ public class MenuNavigator : MonoBehaviour
 
     private void OnDisable()
     {
-        // Index resets so the next opening starts on the first button, matching what OnEnable
-        // lights up.
-        if (GrabHander.instance != null && GrabHander.instance.controllerMode)
+        // Index resets in either mode so the next opening starts on the first button, matching
+        // what OnEnable lights up.
+        if (GrabHander.instance != null)
         {
             selectedButton = 0;
             if (buttons.Length > 0 && buttons[0] != null)
@@ -134,10 +134,8 @@ public class MenuNavigator : MonoBehaviour
             }
         }
 
-        // The latch clears only when the vertical axis reads exactly 0. A horizontal push that
-        // leaves y at zero clears it at once, so holding a stick sideways keeps stepping across
-        // columns.
-        if (inputControl.y == 0 && pressed) pressed = false;
+        // The latch clears only when both axes read exactly 0, so a held push steps once.
+        if (inputControl.y == 0 && inputControl.x == 0 && pressed) pressed = false;
 
         // Only the first set flag is handled, so the screen flags are expected to be mutually
         // exclusive.

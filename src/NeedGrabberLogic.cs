@@ -204,7 +204,7 @@ public class NeedGrabberLogic : MonoBehaviour
                         if (!GodHandLogic.instance.FallenItems.Contains(collision.gameObject))
                         {
                             AchievementManager.instance.unlockAchievement(3);
-                            if (GrabHander.instance.held != null)
+                            if (GrabHander.instance.held != null && GrabHander.instance.held == collision.gameObject)
                             {
                                 GrabHander.instance.ForcedDrop(0f); ;
                             }

@@ -51,6 +51,7 @@ public class SlapHand : MonoBehaviour
     {
         if (!slapping)
         {
+            StopCoroutine("Slap");
             StartCoroutine("Slap");
         }
     }
@@ -58,7 +59,7 @@ public class SlapHand : MonoBehaviour
     IEnumerator Slap()
     {
         // A realtime wait, so the wind-up runs even while the game is paused. slapping is still
-        // false during the wait, so repeat calls can start more coroutines.
+        // false during the wait, so a repeat call restarts the wind-up.
         yield return new WaitForSecondsRealtime(0.5f);
         slapped = false;
         slapping = true;

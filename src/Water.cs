@@ -15,6 +15,7 @@ public class Water : MonoBehaviour
         if (col.gameObject.layer == 10)
         {
             waterAudio.clip = splashSound;
+            waterAudio.Play();
         }
         if (col.gameObject.layer == 9)
         {
