@@ -45,8 +45,7 @@ public class Acid : MonoBehaviour
             // on easy, 0.03 on hard, 0.02 otherwise.
             float diffSpeedChange = speedOffset * diffKey;
 
-            Vector2 i = new Vector2(transform.position.x, transform.position.y + (risingRate / 100f) + diffSpeedChange);
-            transform.position = i;
+            transform.position = new Vector2(transform.position.x, transform.position.y + (risingRate / 100f) + diffSpeedChange);
             gameHeight = transform.position.y;
         }
     }

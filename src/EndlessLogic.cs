@@ -128,10 +128,8 @@ public class EndlessLogic : MonoBehaviour
     /// </summary>
     private IEnumerator FadeInAlpha()
     {
-        Color goalColor = ScoreLabel.color;
-        goalColor.a = 0f;
-
-        Color labelColor = goalColor;
+        Color labelColor = ScoreLabel.color;
+        labelColor.a = 0f;
 
         ScoreLabel.color = labelColor;
         ScoreVal.color = labelColor;
@@ -142,9 +140,7 @@ public class EndlessLogic : MonoBehaviour
         while (timer < duration)
         {
             timer += Time.deltaTime;
-            float a = Mathf.Lerp(0f, 1f, timer / duration);
-
-            labelColor.a = a;
+            labelColor.a = Mathf.Lerp(0f, 1f, timer / duration);
 
             ScoreLabel.color = labelColor;
             ScoreVal.color = labelColor;
