@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The class is named IfDay even though the file is HideIfEnglish.cs; Unity needs these names to
-/// match to attach it as a component.
+/// An empty component with no behaviour of its own.
 /// </summary>
 public class IfDay : MonoBehaviour
 {
