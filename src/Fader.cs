@@ -8,7 +8,7 @@ public class Fader : MonoBehaviour
 {
     public SpriteRenderer sR;
     private Color newColour = new Color(0f, 0f, 0f, 1f);
-    private bool enableCode;
+    private bool isFading;
     public float rate = 3;
     public float targetAlpha;
     public bool DontFadeIn;
@@ -33,7 +33,7 @@ public class Fader : MonoBehaviour
     // Update is called once per frame
     void FixedUpdate()
     {
-        if (enableCode == true)
+        if (isFading == true)
         {
             newColour = sR.color;
             // An exponential approach that slows near the target, so it relies on
@@ -43,7 +43,7 @@ public class Fader : MonoBehaviour
 
             if (Mathf.Approximately(newColour.a, targetAlpha))
             {
-                enableCode = false;
+                isFading = false;
             }
         }
     }
@@ -54,7 +54,7 @@ public class Fader : MonoBehaviour
 
         targetAlpha = 0f;
 
-        enableCode = true;
+        isFading = true;
     }
 
     public void FadeOut()
@@ -63,7 +63,7 @@ public class Fader : MonoBehaviour
 
         targetAlpha = 1f;
 
-        enableCode = true;
+        isFading = true;
     }
 
 }

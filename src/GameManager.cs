@@ -44,7 +44,7 @@ public class GameManager : MonoBehaviour
     public Transitioner transitioner;
     public bool fadedIn = false;
     private int overlayPhase;
-    private float flashElapsed = 0f;
+    private float flashStartTime = 0f;
     public Timer potTimer;
     [Space(20)]
     public GameObject bossCameraController;
@@ -878,7 +878,7 @@ public class GameManager : MonoBehaviour
         yield return new WaitForSeconds(0.05f);        
         // Only records the start time after a 0.05 second delay; the flash fields are not read
         // anywhere in this class.
-        flashElapsed = Time.time;
+        flashStartTime = Time.time;
     }
 
     public void DuckCounter()

@@ -28,7 +28,7 @@ public class GodHandLogic : MonoBehaviour
     public HandStates Handstate = new HandStates();
     public Sprite[] handAnimations;
 
-    private float invokeOffset = 0f;
+    private float cycleDelay = 0f;
     private bool Returning = false, started = false;
     public bool playerTooClose = false;
     public bool HasntDroppedAnItem = true;
@@ -55,7 +55,7 @@ public class GodHandLogic : MonoBehaviour
     {
         // The return loop restarts itself by name, so StopCoroutine("StartReturn") can end it.
         StartCoroutine("StartReturn");
-        invokeOffset = 0f;
+        cycleDelay = 0f;
         Returning = false;
     }
 
@@ -133,8 +133,8 @@ public class GodHandLogic : MonoBehaviour
 
             // A returning cycle takes 2 s open, 1 s, then 1–2 s. With nothing to return, the hand
             // checks again every 4–6 s.
-            invokeOffset = Random.Range(1f, 2f);
-            yield return new WaitForSeconds(invokeOffset);
+            cycleDelay = Random.Range(1f, 2f);
+            yield return new WaitForSeconds(cycleDelay);
             started = false;
             StartCoroutine("StartReturn");
 
@@ -143,8 +143,8 @@ public class GodHandLogic : MonoBehaviour
         {
             if (!Returning)
             {
-                invokeOffset = Random.Range(4f, 6f);
-                yield return new WaitForSeconds(invokeOffset);
+                cycleDelay = Random.Range(4f, 6f);
+                yield return new WaitForSeconds(cycleDelay);
                 started = false;
                 StartCoroutine("StartReturn");
             }

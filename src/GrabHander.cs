@@ -29,7 +29,7 @@ public class GrabHander : MonoBehaviour
     public List<GameObject> grabTargets;
     public GameObject held;
     public bool grabbing = false;
-    private Vector3 temp;
+    private Vector3 heldOffset;
     public bool paused = false;
 
     public Rigidbody2D rb;
@@ -465,8 +465,7 @@ public class GrabHander : MonoBehaviour
         // relative to the hand even though it has no Rigidbody of its own.
         if (held != null)
         {
-            Vector3 newDirection = transform.position - temp;
-            held.transform.position = newDirection;
+            held.transform.position = transform.position - heldOffset;
         }
 
         // SLOW AS HELL BUT GIVES SOME MOMENTUM        
@@ -531,8 +530,7 @@ public class GrabHander : MonoBehaviour
 
         if (held != null)
         {
-            Vector3 newDirection = transform.position - temp;
-            held.transform.position = newDirection;
+            held.transform.position = transform.position - heldOffset;
         }
 
         // SLOW AS HELL BUT GIVES SOME MOMENTUM
@@ -557,8 +555,7 @@ public class GrabHander : MonoBehaviour
 
         if (held != null)
         {
-            Vector3 newDirection = transform.position - temp;
-            held.transform.position = newDirection;
+            held.transform.position = transform.position - heldOffset;
         }
 
         // SLOW AS HELL BUT GIVES SOME MOMENTUM
@@ -977,7 +974,7 @@ public class GrabHander : MonoBehaviour
             held.transform.SetParent(this.gameObject.transform);
             // Offset from item to hand, used each step by the movement methods to keep the item in
             // place.
-            temp = transform.position - held.transform.position;
+            heldOffset = transform.position - held.transform.position;
 
             //store original layer, can be moved on ground if you grab it
             if (!held.GetComponent<Item>().menuItem)
@@ -1011,12 +1008,10 @@ public class GrabHander : MonoBehaviour
 
     void NoEscape()
     {
-        // Despite the name this is a screen-pixel position, compared against Screen.width and
-        // Screen.height.
-        Vector2 viewportPosition = GameManager.instance.mainCamera.GetComponent<Camera>().WorldToScreenPoint(transform.position);
+        Vector2 screenPosition = GameManager.instance.mainCamera.GetComponent<Camera>().WorldToScreenPoint(transform.position);
 
         // Check if the object is within the screen bounds
-        onScreen = (viewportPosition.x > 0 && viewportPosition.x < Screen.width && viewportPosition.y > 0 && viewportPosition.y < Screen.height);
+        onScreen = (screenPosition.x > 0 && screenPosition.x < Screen.width && screenPosition.y > 0 && screenPosition.y < Screen.height);
 
         // If the object is outside the camera's frustum
         if (!onScreen && leftScreen == false)

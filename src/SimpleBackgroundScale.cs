@@ -25,8 +25,8 @@ public class SimpleBackgroundScale : MonoBehaviour
                 currentTime += Time.deltaTime;
                 // With startScale 1.06 and speed 1.5, at 0.75 seconds the scale is halfway, about
                 // 1.03.
-                float val = Mathf.Lerp(startScale, 1f, currentTime / speed);
-                transform.localScale = new Vector3(val, val, 1f);
+                float scale = Mathf.Lerp(startScale, 1f, currentTime / speed);
+                transform.localScale = new Vector3(scale, scale, 1f);
             }
             else
             {

@@ -35,13 +35,13 @@ public class SpaceShip : MonoBehaviour
         {
             // Speed grows with distance to laserPos plus a floor of minSpeed, so the ship slows as
             // it nears the beam point. The exit leg also measures from laserPos.
-            float distOpp = Vector2.Distance(new Vector2(gameObject.transform.position.x, gameObject.transform.position.y), new Vector2(laserPos, 4.33f));
-            gameObject.transform.position = Vector3.MoveTowards(gameObject.transform.position, new Vector3(laserPos, 4.33f, 0), (distOpp + minSpeed) * Time.deltaTime);
+            float distanceToLaser = Vector2.Distance(new Vector2(gameObject.transform.position.x, gameObject.transform.position.y), new Vector2(laserPos, 4.33f));
+            gameObject.transform.position = Vector3.MoveTowards(gameObject.transform.position, new Vector3(laserPos, 4.33f, 0), (distanceToLaser + minSpeed) * Time.deltaTime);
         }
         else if(laserActive == false && moveEnabled == true && laserDone == true)
         {
-            float distOpp = Vector2.Distance(new Vector2(gameObject.transform.position.x, gameObject.transform.position.y), new Vector2(laserPos, 4.33f));
-            gameObject.transform.position = Vector3.MoveTowards(gameObject.transform.position, new Vector3(-startPos, 4.33f, 0), (distOpp + minSpeed) * Time.deltaTime);
+            float distanceToLaser = Vector2.Distance(new Vector2(gameObject.transform.position.x, gameObject.transform.position.y), new Vector2(laserPos, 4.33f));
+            gameObject.transform.position = Vector3.MoveTowards(gameObject.transform.position, new Vector3(-startPos, 4.33f, 0), (distanceToLaser + minSpeed) * Time.deltaTime);
         }
 
         // Tractor sets laserDone on its first line, so this starts only once per pass.

@@ -35,9 +35,9 @@ public class SplashSpawner : MonoBehaviour
         // prefab's alpha.
         if(GameManager.instance.fadedIn)
         {
-            Color curAlpha = splash.GetComponent<SpriteRenderer>().color;
-            curAlpha.a = 1f;
-            splash.GetComponent<SpriteRenderer>().color = curAlpha;
+            Color color = splash.GetComponent<SpriteRenderer>().color;
+            color.a = 1f;
+            splash.GetComponent<SpriteRenderer>().color = color;
         }
     }
 }

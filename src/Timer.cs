@@ -55,17 +55,17 @@ public class Timer : MonoBehaviour
         }
         else
         {
-            float temp = 0;
+            float timeCut = 0;
             // Endless mode loses time per score, capped at half the level time. Example: with
             // timeReduction 20 and a base of 30, a score of 5 gives 30 - 5*30/20 = 22.5. A score
             // of 10 or more gives 15.
             if ((PlayerPrefs.GetInt("EndlessScore", 0) / timeReduction) <= 0.5f)
             {
-                temp = (PlayerPrefs.GetInt("EndlessScore", 0) * GameManager.instance.levelTimes[LevelManager.instance.GetCurrentLevel()]) / timeReduction;
+                timeCut = (PlayerPrefs.GetInt("EndlessScore", 0) * GameManager.instance.levelTimes[LevelManager.instance.GetCurrentLevel()]) / timeReduction;
             }
-            else temp = GameManager.instance.levelTimes[LevelManager.instance.GetCurrentLevel()] / 2f;
+            else timeCut = GameManager.instance.levelTimes[LevelManager.instance.GetCurrentLevel()] / 2f;
 
-            totalTime = GameManager.instance.levelTimes[LevelManager.instance.GetCurrentLevel()] - temp;
+            totalTime = GameManager.instance.levelTimes[LevelManager.instance.GetCurrentLevel()] - timeCut;
         }
 
         // Level 2 starts ticking by itself after 1 second. Other levels wait for EnableTimer.

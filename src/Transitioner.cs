@@ -110,14 +110,14 @@ public class Transitioner : MonoBehaviour
         TriggerFadeOuts();
     }
 
-    void CreateOpeningObject(int val)
+    void CreateOpeningObject(int slot)
     {
-        vfxObj = Instantiate(openings[val], new Vector3(0f, 0f, 0f), Quaternion.identity);
+        vfxObj = Instantiate(openings[slot], new Vector3(0f, 0f, 0f), Quaternion.identity);
         // The spawned opener must carry a Canvas, or this line throws.
         vfxObj.GetComponent<Canvas>().worldCamera = Camera.main;
 
         // Slot 6 gets an extra sound when its object appears.
-        if(val == 6)
+        if(slot == 6)
         {
             //6 is the BOW
             AudioManager.instance.PlaySFX(AudioManager.instance.AD.sfx[14].sound[0]);
@@ -127,12 +127,12 @@ public class Transitioner : MonoBehaviour
         Debug.Log("[Transitioner] Opener loaded and tracking completion.");
     }
 
-    void CreateClosingObject(int val)
+    void CreateClosingObject(int slot)
     {
-        vfxObj = Instantiate(closings[val], new Vector3(0f, 0f, 0f), Quaternion.identity);
+        vfxObj = Instantiate(closings[slot], new Vector3(0f, 0f, 0f), Quaternion.identity);
         vfxObj.GetComponent<Canvas>().worldCamera = Camera.main;
 
-        if (val == 6)
+        if (slot == 6)
         {
             //6 is the BOW
             AudioManager.instance.PlaySFX(AudioManager.instance.AD.sfx[14].sound[0]);

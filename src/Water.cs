@@ -28,11 +28,11 @@ public class Water : MonoBehaviour
     {
         if (col.gameObject.layer == 10)
         {
-            float damping = 0;
+            float surfaceOffset = 0;
             // Only objects below splashZone are pushed, in proportion to depth. Example: 0.5 below
             // gives waterForce * buoyancy * 0.5 upward. At or above the surface the force is 0.
-            if (splashZone.position.y > col.gameObject.transform.position.y) damping = -splashZone.position.y + col.gameObject.transform.position.y;
-            col.gameObject.GetComponent<Rigidbody2D>().AddForce(new Vector2(0, waterForce * (col.gameObject.GetComponent<Item>().buoyancy) * -damping));
+            if (splashZone.position.y > col.gameObject.transform.position.y) surfaceOffset = -splashZone.position.y + col.gameObject.transform.position.y;
+            col.gameObject.GetComponent<Rigidbody2D>().AddForce(new Vector2(0, waterForce * (col.gameObject.GetComponent<Item>().buoyancy) * -surfaceOffset));
             // Objects with buoyancy of 0 or less get the damping but are never marked inWater.
             if (col.gameObject.GetComponent<Item>().buoyancy > 0.0f) col.gameObject.GetComponent<Item>().inWater = true;
             col.gameObject.GetComponent<Rigidbody2D>().angularDamping = 100;
